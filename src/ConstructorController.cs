@@ -671,13 +671,13 @@ public class ConstructorController : MonoBehaviour {
                         if (Application.isEditor) {
                             Debug.Log ("Unity AD Load failed");
                         } else {
-                            this.GetComponent<AndroidExtras> ().showToast ("Не удалось загрузить видео. Проверьте соединение с интернетом");
+                            mainCam.GetComponent<AndroidExtras> ().showToast ("Не удалось загрузить видео. Проверьте соединение с интернетом");
                         }
                     } else {
                         if (Application.isEditor) {
                             Debug.Log ("Unity AD Failed");
                         } else {
-                            this.GetComponent<AndroidExtras> ().showToast ("Failed to load the video. Check internet connection");
+                            mainCam.GetComponent<AndroidExtras> ().showToast ("Failed to load the video. Check internet connection");
                         }
                     }
 				
@@ -692,13 +692,13 @@ public class ConstructorController : MonoBehaviour {
                 if (Application.isEditor) {
                     Debug.Log ("Unity AD No internet");
                 } else {
-                    this.GetComponent<AndroidExtras> ().showToast ("Не удалось загрузить видео. Проверьте соединение с интернетом");
+                    mainCam.GetComponent<AndroidExtras> ().showToast ("Не удалось загрузить видео. Проверьте соединение с интернетом");
                 }
             } else {
                 if (Application.isEditor) {
                     Debug.Log ("Unity AD No internet");
                 } else {
-                    this.GetComponent<AndroidExtras> ().showToast ("Failed to load the video. Check internet connection");
+                    mainCam.GetComponent<AndroidExtras> ().showToast ("Failed to load the video. Check internet connection");
                 }
             }
         }
@@ -720,7 +720,7 @@ public class ConstructorController : MonoBehaviour {
             GridOverlay.addLayout.getChildGameObject ("addObject1Layout").getChildGameObject ("ic_5_lock").SetActive (false);
         }
         if (PlayerPrefs.GetInt ("opengold3") == 1) {
-            GridOverlay.addLayout.getChildGameObject ("addObject1Layout").getChildGameObject ("ic_3_lock").SetActive (false);
+            GridOverlay.addLayout.getChildGameObject ("addObject2Layout").getChildGameObject ("ic_3_lock").SetActive (false);
         }
         if (PlayerPrefs.GetInt ("opencow2") == 1) {
             GridOverlay.addLayout.getChildGameObject ("addObject1Layout").getChildGameObject ("ic_7_lock").SetActive (false);

@@ -252,6 +252,7 @@ public class GridItem : MonoBehaviour {
         else if (this.tag.Equals("carriageObj"))
         {
             SFun.getChildGameObject(GridOverlay.addLayout, "addCategory7").SetActive(true);
+            ConstructorController.currentCarriage = int.Parse(Regex.Replace(this.gameObject.name, "[^0-9]", string.Empty));
         }
         
     }
