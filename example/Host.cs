@@ -430,7 +430,7 @@ public class Host
         Console.WriteLine("screens: " + string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
         if (addLayout.activeInHierarchy)
         {
-            Console.WriteLine("add menu: " + string.Join(" ", Tree(addLayout).Where(p => p.activeInHierarchy && (p.name.StartsWith("add") || p.name.StartsWith("ic_"))).Select(p => p.name)));
+            Console.WriteLine("add menu: " + string.Join(" ", Tree(addLayout).Skip(1).Where(p => p.activeInHierarchy && (p.name.StartsWith("add") || p.name.StartsWith("ic_"))).Select(p => p.name)));
         }
         if (tutorial.activeSelf)
         {
