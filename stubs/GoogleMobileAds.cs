@@ -8,6 +8,18 @@ namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
+        /// <summary>An ad loads while the device is online; offline there is no fill.</summary>
+        internal static void Fill<T>(T ad, Action<T, LoadAdError> callback) where T : class
+        {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                callback(null, new LoadAdError("No fill: the device is offline"));
+            }
+            else
+            {
+                callback(ad, null);
+            }
+        }
     }
 
     public class LoadAdError
@@ -37,14 +49,7 @@ namespace GoogleMobileAds.Api
 
         public static void Load(string adUnitId, AdRequest request, Action<InterstitialAd, LoadAdError> callback)
         {
-            if (Application.internetReachability == NetworkReachability.NotReachable)
-            {
-                callback(null, new LoadAdError("No fill: the device is offline"));
-            }
-            else
-            {
-                callback(new InterstitialAd(), null);
-            }
+            AdRequest.Fill(new InterstitialAd(), callback);
         }
 
         public void Show()
@@ -62,14 +67,7 @@ namespace GoogleMobileAds.Api
 
         public static void Load(string adUnitId, AdRequest request, Action<RewardedAd, LoadAdError> callback)
         {
-            if (Application.internetReachability == NetworkReachability.NotReachable)
-            {
-                callback(null, new LoadAdError("No fill: the device is offline"));
-            }
-            else
-            {
-                callback(new RewardedAd(), null);
-            }
+            AdRequest.Fill(new RewardedAd(), callback);
         }
 
         public void Show(Action<Reward> userRewardEarnedCallback)
