@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { values[key] = value; }
 
-        public static void DeleteAll() { values.Clear(); }
-
         public static IEnumerable<KeyValuePair<string, object>> All { get { return values.OrderBy(p => p.Key, StringComparer.Ordinal); } }
 
         /// <summary>Names the file and reads what an earlier start saved there.</summary>
