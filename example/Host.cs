@@ -385,7 +385,7 @@ public class Host
     {
         int at = words[0].Contains('.') ? 0 : 1;
         string[] target = words[at].Split('.');
-        Type type = typeof(MainController).Assembly.GetType(target[0]) ?? typeof(DordevelAds).Assembly.GetType("Dordevel." + target[0]);
+        Type type = typeof(MainController).Assembly.GetType(target[0]) ?? typeof(MainController).Assembly.GetType("Dordevel." + target[0]);
         IEnumerable<GameObject> scope = at == 1 ? new[] { Find(words[0]) } : EngineLoop.roots.SelectMany(Tree);
         Component component = scope.SelectMany(o => o.GetComponents<Component>()).First(c => type.IsInstanceOfType(c));
         string argument = string.Join(" ", words.Skip(at + 1));

@@ -64,7 +64,6 @@ namespace UnityEngine
             EngineLoop.objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -313,13 +312,6 @@ namespace UnityEngine
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
 
         /// <summary>Keeps the world position and rotation, as the engine does by default.</summary>
         public void SetParent(Transform newParent)
