@@ -204,7 +204,7 @@ public class Host
         // MissionController starts first, so its texts are there when MainController draws the caption.
         mainCam = Make("Main Camera", null, typeof(Camera), typeof(MissionController), typeof(MainController), typeof(ShowScreenController),
             typeof(LanguageController), typeof(TutorialController), typeof(AdmobController), typeof(Purchaser), typeof(AndroidExtras),
-            typeof(DordevelAds), typeof(SwipeManager), typeof(GoogleAnalyticsV3));
+            typeof(DordevelAds), typeof(SwipeManager), typeof(GoogleAnalyticsV3), typeof(SimulateTouch));
         mainCam.tag = "MainCamera";
         mainCam.transform.position = new Vector3(8, 10, 0);
         // The order MainController.Start reads: music, horn x3, doors closing x3, furnace closing,
@@ -341,7 +341,7 @@ public class Host
                 Find(argument).GetComponent<GridItem>().OnClick();
                 break;
             case "drag":
-                Drag(railwayScreen.getChildGameObject("objectsLayer").getChildGameObject(argument), Number(words[2]), Number(words[3]));
+                Drag(railwayScreen.getChildGameObject("objectsLayer").getChildGameObject(argument) ?? throw new ArgumentException("no object named " + argument), Number(words[2]), Number(words[3]));
                 break;
             case "brake":
                 Cabin().getChildGameObject("brake_lever").transform.rotation = Quaternion.Euler(0, 0, Number(argument));
@@ -436,9 +436,22 @@ public class Host
         {
             Console.WriteLine("hint: " + tutorial.getChildGameObject("tutorial_text").GetComponent<Text>().text);
         }
+        if (railwayScreen.getChildGameObject("fixObject").activeSelf)
+        {
+            Console.WriteLine("placing: " + ConstructorController.currentPositionName);
+        }
+        if (railwayScreen.activeSelf)
+        {
+            Console.WriteLine("map: " + railwayScreen.getChildGameObject("scrollMap").GetComponent<ScrollRect>().horizontalNormalizedPosition.ToString("F2", CultureInfo.InvariantCulture));
+        }
+        string[] shown = { "tutorial_text", "countmoney", "allmoney", "textmission", "missionname" };
+        foreach (Text text in EngineLoop.roots.SelectMany(Tree).Where(o => o.activeInHierarchy && !shown.Contains(o.name)).Select(o => o.GetComponent<Text>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
+        }
         Console.WriteLine("money: " + PlayerPrefs.GetInt("allmoney") + " (game " + Label(gameMenu, "countmoney") + ", constructor " + Label(railwayScreen, "allmoney") + ")");
         Console.WriteLine("speed: " + main.speedCamera.ToString("F1", CultureInfo.InvariantCulture) + ", position: " + mainCam.transform.position.z.ToString("F0", CultureInfo.InvariantCulture) + ", fuel: " + PlayerPrefs.GetInt("fuelCount"));
-        Console.WriteLine("sounds: " + string.Join(" ", mainCam.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name)));
+        Console.WriteLine("sounds: " + string.Join(" ", mainCam.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name + (a.mute ? " (muted)" : ""))));
         Console.WriteLine("mission: " + MainController.currentMission + " " + Label(gameMenu, "textmission") + " (" + Label(gameMenu, "missionname") + ")");
         Console.WriteLine("constructor: rail " + ConstructorController.onScreenRailway.Count + ", scenery " + ConstructorController.onScreenObjects.Count + ", stations " + ConstructorController.onScreenStation.Count);
         Console.WriteLine("train: " + PlayerPrefs.GetString("constructorTrain"));
