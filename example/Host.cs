@@ -216,6 +216,10 @@ public class Host
         {
             mainCam.AddComponent<AudioSource>().clip = new AudioClip(sound, sound == "music" ? 120 : 1.5f);
         }
+        // In the scene the music plays on awake and loops.
+        AudioSource music = mainCam.GetComponent<AudioSource>();
+        music.loop = true;
+        music.Play();
         Make("fire", mainCam);
         Make("smoke", mainCam);
         railwayCam = Panel("Railway Camera", null, true, typeof(Camera), typeof(ConstructorController));

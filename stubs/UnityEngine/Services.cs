@@ -183,11 +183,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute;
+        public bool mute, loop;
         public float volume = 1;
         float endTime = -1;
 
-        public bool isPlaying { get { return clip != null && Time.time < endTime; } }
+        public bool isPlaying { get { return clip != null && endTime >= 0 && (loop || Time.time < endTime); } }
         public void Play() { endTime = Time.time + (clip != null ? clip.length : 0); }
         public void Stop() { endTime = -1; }
     }
