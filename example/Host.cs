@@ -214,7 +214,7 @@ public class Host
             "open1", "open2", "open3", "furnaceOpen", "run1", "run2", "run3", "stop1", "stop2", "stop3", "set", "buy", "cheer" };
         foreach (string sound in sounds)
         {
-            mainCam.AddComponent<AudioSource>().clip = new AudioClip(sound, sound == "music" ? 120 : 1.5f);
+            mainCam.AddComponent<AudioSource>().clip = new AudioClip(sound, 1.5f);
         }
         // In the scene the music plays on awake and loops.
         AudioSource music = mainCam.GetComponent<AudioSource>();
