@@ -342,7 +342,14 @@ public class Host
                 mainCam.GetComponent<ShowScreenController>().toConstr();
                 break;
             case "tap":
-                Find(argument).GetComponent<GridItem>().OnClick();
+                GridObject placed = Find(argument).GetComponent<GridObject>();
+                if (placed == null)
+                {
+                    Find(argument).GetComponent<GridItem>().OnClick();
+                    break;
+                }
+                placed.OnPointerDown(new PointerEventData { position = placed.transform.position });
+                placed.OnPointerUp(new PointerEventData { position = placed.transform.position });
                 break;
             case "drag":
                 Drag(railwayScreen.getChildGameObject("objectsLayer").getChildGameObject(argument) ?? throw new ArgumentException("no object named " + argument), Number(words[2]), Number(words[3]));

@@ -769,7 +769,7 @@ public class ConstructorController : MonoBehaviour {
             goObjects.Add ("posZ", newGridCell.GetComponent<RectTransform> ().localPosition.z.ToString ());
 
             // Only the x, y and z parts of the rotation quaternion are saved. addStartObject sets
-            // the same three parts on a new Quaternion, and its w part is never set.
+            // the same three parts on a new Quaternion and works out w from them.
             goObjects.Add ("rotX", newGridCell.GetComponent<RectTransform> ().localRotation.x.ToString ());
             goObjects.Add ("rotY", newGridCell.GetComponent<RectTransform> ().localRotation.y.ToString ());
             goObjects.Add ("rotZ", newGridCell.GetComponent<RectTransform> ().localRotation.z.ToString ());
@@ -918,6 +918,7 @@ public class ConstructorController : MonoBehaviour {
         rotation.x = rotX;  
         rotation.y = rotY;  
         rotation.z = rotZ;  
+        rotation.w = Mathf.Sqrt (1 - rotX * rotX - rotY * rotY - rotZ * rotZ);
         Sprite newItemSprite = railwaySprite;
 
         Vector2 size = new Vector2 (sizeX, sizeY);
@@ -1490,13 +1491,14 @@ public class ConstructorController : MonoBehaviour {
             }
             Debug.Log ("missionNum: " + MainController.currentMission);
 
-            // Mission 11 counts the first added carriage and mission 12 counts the one that fills
-            // slot 6, because countCarriage is read before checkTrain recounts it.
+            // Mission 11 counts the first added carriage and mission 12 the six carriages once the
+            // one that fills slot 6 is added, because countCarriage is read before checkTrain
+            // recounts it.
             if (MainController.currentMission.Equals ("mission11") && PlayerPrefs.GetInt ("mission11") == 0 && countCarriage == 1) {
                 mainCam.GetComponent<MissionController> ().startMission ("mission11", 1);
             }
             if (MainController.currentMission.Equals ("mission12") && PlayerPrefs.GetInt ("mission12") == 0 && countCarriage == 5) {
-                mainCam.GetComponent<MissionController> ().startMission ("mission12", 1);
+                mainCam.GetComponent<MissionController> ().startMission ("mission12", countCarriage + 1);
             }
 		
             if (countCarriage == 1) {

@@ -76,6 +76,7 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         if (ConstructorController.editModeActive && !this.tag.Equals("fixedObject"))
         {
             gameObject.GetComponent<Image>().color = SFun.HexToColor(GridOverlay.greenColor);
+            setStartPosition(eventData.position);
         }
     }
 
@@ -96,6 +97,7 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             }
             else
             {
+                countOffsetX = (int)((transform.position.x - startPos.x) / GridOverlay.gridConst);
                 setStopPosition();
             }
 
@@ -147,6 +149,7 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
         offset = new Vector2(inputPos.x, inputPos.y);
         startPos = transform.position;
+        oldPos = startPos;
         startName = gameObject.name;
 
         collisionObject = false;
@@ -337,7 +340,7 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
                         Debug.Log("limits: " + rightDelta +" "+ leftDelta);
 
-                        if (leftDelta > 10)
+                        if (leftDelta > 8)
                         {
                             isRight = true;
                         }

@@ -456,7 +456,7 @@ public class MainController : MonoBehaviour
             targetCam = gameObject.transform.position;
         }
 
-        if (stationArray.Count > 0)
+        if (stationArray.Count > 1)
         {
 
             // ffurn is the travel distance per furnace tick: the second station's z divided by 50
@@ -976,7 +976,7 @@ public class MainController : MonoBehaviour
             if (tumble2.transform.position.x == targetTumble.x)
             {
                 targetTumble.x = targetTumble.x + (cns * 2);
-                tumble.transform.position = targetTumble;
+                tumble2.transform.position = targetTumble;
                 tumble2.SetActive(false);
                 addTumble();
             }
@@ -2384,22 +2384,25 @@ public class MainController : MonoBehaviour
                     GetComponent<TutorialController>().showTutor(37, GetComponent<TutorialController>().tutorialArray[36], gameMenu, "cabin1", "furnace_level", (int)(Screen.width * 0.5), new Vector2((int)(Screen.width * 0.02), (int)(Screen.height * 0.02)), new Vector3(0, 0, 0),180);
                 }
 
-                // With no fuel, the saved train is rewritten with wagon "0" and every other field
-                // copied. This needs "constructorTrain" to exist with all eight keys.
-                var dict = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
+                // With no fuel, a saved train is rewritten with wagon "0" and every other field
+                // copied. It needs all eight keys.
+                if (!PlayerPrefs.GetString("constructorTrain").Equals(""))
+                {
+                    var dict = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
 
-                var dict2 = new Dictionary<string, object>();
+                    var dict2 = new Dictionary<string, object>();
 
-                dict2.Add("train", (string)dict["train"]);
-                dict2.Add("wagon", "0");
-                dict2.Add("carriage1", (string)dict["carriage1"]);
-                dict2.Add("carriage2", (string)dict["carriage2"]);
-                dict2.Add("carriage3", (string)dict["carriage3"]);
-                dict2.Add("carriage4", (string)dict["carriage4"]);
-                dict2.Add("carriage5", (string)dict["carriage5"]);
-                dict2.Add("carriage6", (string)dict["carriage6"]);
+                    dict2.Add("train", (string)dict["train"]);
+                    dict2.Add("wagon", "0");
+                    dict2.Add("carriage1", (string)dict["carriage1"]);
+                    dict2.Add("carriage2", (string)dict["carriage2"]);
+                    dict2.Add("carriage3", (string)dict["carriage3"]);
+                    dict2.Add("carriage4", (string)dict["carriage4"]);
+                    dict2.Add("carriage5", (string)dict["carriage5"]);
+                    dict2.Add("carriage6", (string)dict["carriage6"]);
 
-                PlayerPrefs.SetString("constructorTrain", Json.Serialize(dict2));
+                    PlayerPrefs.SetString("constructorTrain", Json.Serialize(dict2));
+                }
                 
             }
 
@@ -2570,10 +2573,12 @@ public class MainController : MonoBehaviour
         startBeep = true;
 
         openDoors = false;
+        startDoors = true;
         startMotion = false;
         stopMotion = false;
         checkStation = false;
         speedCamera = 0;
+        curFurnaceLevel = 0;
 
         speedConst = 0.9f;
 

@@ -172,9 +172,7 @@ public class MissionController : MonoBehaviour {
             int new_coins = PlayerPrefs.GetInt("mission12wagons") + count;
             PlayerPrefs.SetInt("mission12wagons", new_coins);
             checkMission("mission12", PlayerPrefs.GetInt("mission12wagons"));
-            // The completion threshold here is 5, while checkMission shows "/6" for this mission,
-            // so the label can read 5/6 when the mission completes.
-            if (PlayerPrefs.GetInt("mission12wagons") >= 5)
+            if (PlayerPrefs.GetInt("mission12wagons") >= 6)
             {
                 setMissionComplete(12);
             }

@@ -62,17 +62,18 @@ public class SaveGrid {
         if (File.Exists("GridList.xml"))
         {
             save = LoadObject();
-            if(save.SavedObject.Equals(parentGameObject))
+            if(save.SavedObject.Exists(layout => layout.name.Equals(parentGameObject)))
             {
                 Debug.Log("equals");
+                imageTwo = save.SavedObject.Find(layout => layout.name.Equals(parentGameObject));
             }
         }
-        else
+        imageOne.name = thisGameObject;
+        imageOne.sprite = image;
+        imageTwo.name = parentGameObject;
+        imageTwo.SavedObjectProp.Add(imageOne);
+        if (!save.SavedObject.Contains(imageTwo))
         {
-            imageOne.name = thisGameObject;
-            imageOne.sprite = image;
-            imageTwo.name = parentGameObject;
-            imageTwo.SavedObjectProp.Add(imageOne);
             save.SavedObject.Add(imageTwo);
         }
         

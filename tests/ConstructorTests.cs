@@ -90,6 +90,21 @@ public class ConstructorTests : GameTest
     }
 
     [Fact]
+    public void APressLeavesThePlacedObjectsNameAndADragNamesWhereItIsLeft()
+    {
+        EnterConstructor();
+        Run("tap gridCell5/objectObject7", "press ConstructorController.addObject objectObjOne3");
+        GameObject cactus = Find("bottombottom_right_objectObjOne_gridCell5");
+
+        Run("tap bottombottom_right_objectObjOne_gridCell5");
+        Assert.Equal("bottombottom_right_objectObjOne_gridCell5", ConstructorController.currentPositionName);
+
+        Run("drag bottombottom_right_objectObjOne_gridCell5 -85 0");
+        Assert.Equal("bottombottom_left_objectObjOne_gridCell5", cactus.name);
+        Assert.Equal(cactus.name, ConstructorController.currentPositionName);
+    }
+
+    [Fact]
     public void AnObjectDraggedOntoAnotherTurnsRedAndGoesBack()
     {
         EnterConstructor();

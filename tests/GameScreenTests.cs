@@ -27,6 +27,7 @@ public class GameScreenTests : GameTest
         Assert.Equal("mission1", MainController.currentMission);
         Assert.Equal(lastRail, Find("endStop").transform.localPosition);
         Assert.Equal(0, PlayerPrefs.GetInt("openbush3"));
+        Assert.Equal(Quaternion.identity.w, ConstructorController.onScreenObjects[0].transform.localRotation.w);
     }
 
     [Fact]
@@ -53,7 +54,8 @@ public class GameScreenTests : GameTest
     [Fact]
     public void DoorsPayNothingOnTheFirstOpeningAndAFarePerCarriageAtTheNextStation()
     {
-        Run("play", "press TutorialController.closeTutor", "press MainController.CloseDoors", "wait 2.5");
+        Run("play", "press TutorialController.closeTutor", "press MainController.CloseDoors", "escape", "play");
+        Run("press MainController.CloseDoors", "wait 2.5");
         Assert.Equal(1800, Money);
         Assert.Equal("openDoorCabin1", Find("cabin1/cabin_doors").GetComponent<Image>().sprite.name);
         Run("press MainController.CloseDoors", "wait 2.5");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Dordevel;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,6 +43,13 @@ public class PartsTests : GameTest
             Assert.Equal("objectObject4", saved.SavedObject[0].SavedObjectProp[0].name);
             Assert.Equal("bush", saved.SavedObject[0].SavedObjectProp[0].sprite);
             Assert.Contains("<Layout name=\"gridCell3\">", File.ReadAllText("GridList.xml"));
+
+            SaveGrid.SaveObject("gridCell3", "objectObject5", "tree");
+            SaveGrid.SaveObject("gridCell4", "objectObject4", "cow");
+            saved = SaveGrid.LoadObject();
+            Assert.Equal(new[] { "objectObject4", "objectObject5" }, saved.SavedObject[0].SavedObjectProp.Select(o => o.name));
+            Assert.Equal("gridCell4", saved.SavedObject[1].name);
+            Assert.Equal("cow", saved.SavedObject[1].SavedObjectProp[0].sprite);
             File.Delete("GridList.xml");
         }
         finally

@@ -112,6 +112,16 @@ public class RuleTests : GameTest
         Run("constructor", "tap wagonObject", "press ConstructorController.addObjectTrain wagonObj1");
         Assert.Equal(1, PlayerPrefs.GetInt("mission19coal"));
         Assert.Equal("1/30", Text("textmission"));
+
+        ApplyMission(12);
+        Run("press MissionController.applyMission", "constructor");
+        for (int carriage = 2; carriage <= 4; carriage++)
+        {
+            Run("tap carriageObject" + carriage, "press ConstructorController.addObjectTrain carriageAdd0");
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("mission12"));
+        Run("tap carriageObject5", "press ConstructorController.addObjectTrain carriageAdd0");
+        Assert.Equal(1, PlayerPrefs.GetInt("mission12"));
     }
 
     [Fact]
