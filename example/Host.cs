@@ -342,10 +342,11 @@ public class Host
                 mainCam.GetComponent<ShowScreenController>().toConstr();
                 break;
             case "tap":
-                GridObject placed = Find(argument).GetComponent<GridObject>();
+                GameObject tapped = Find(argument);
+                GridObject placed = tapped.GetComponent<GridObject>();
                 if (placed == null)
                 {
-                    Find(argument).GetComponent<GridItem>().OnClick();
+                    tapped.GetComponent<GridItem>().OnClick();
                     break;
                 }
                 placed.OnPointerDown(new PointerEventData { position = placed.transform.position });

@@ -62,10 +62,11 @@ public class SaveGrid {
         if (File.Exists("GridList.xml"))
         {
             save = LoadObject();
-            if(save.SavedObject.Exists(layout => layout.name.Equals(parentGameObject)))
+            SavedObject sameLayout = save.SavedObject.Find(layout => layout.name.Equals(parentGameObject));
+            if(sameLayout != null)
             {
                 Debug.Log("equals");
-                imageTwo = save.SavedObject.Find(layout => layout.name.Equals(parentGameObject));
+                imageTwo = sameLayout;
             }
         }
         imageOne.name = thisGameObject;
