@@ -177,7 +177,7 @@ public class ConstructorController : MonoBehaviour {
                 // buyObject at 100, so 13 pieces cost 1300 of the temporary balance.
                 for (int i = 0; i < 13; i++) {
 
-                    activeGameObject = railwayScreen.getChildGameObject ("gridCell" + i).getChildGameObject ("railwayObject") as GameObject;
+                    activeGameObject = railwayScreen.getChildGameObject ("gridCell" + i).getChildGameObject ("railwayObject");
                     addObject ("railwayObj");
 
                 }
@@ -188,61 +188,61 @@ public class ConstructorController : MonoBehaviour {
                 // addObject only creates the pending object, and fixGameObject records it, marks
                 // its cells occupied and saves it. If the pair is split, the next addObject
                 // overwrites the pending one.
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell1").getChildGameObject ("objectObject4") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell1").getChildGameObject ("objectObject4");
                 addObject ("stationObj0");
                 fixGameObject ();
 
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject4") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject4");
                 addObject ("stationObj0");
                 fixGameObject ();
   
   
                 
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell3").getChildGameObject ("objectObject3") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell3").getChildGameObject ("objectObject3");
                 addObject ("objectObjOne0");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell3").getChildGameObject ("objectObject6") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell3").getChildGameObject ("objectObject6");
                 addObject ("objectObjOne0");
                 fixGameObject ();
   
   
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell4").getChildGameObject ("objectObject8") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell4").getChildGameObject ("objectObject8");
                 addObject ("objectObjOne1");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell6").getChildGameObject ("objectObject5") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell6").getChildGameObject ("objectObject5");
                 addObject ("objectObjOne1");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell7").getChildGameObject ("objectObject5") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell7").getChildGameObject ("objectObject5");
                 addObject ("objectObjOne0");
                 fixGameObject ();
   
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell4").getChildGameObject ("objectObject7") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell4").getChildGameObject ("objectObject7");
                 addObject ("objectObjOne4");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell5").getChildGameObject ("objectObject4") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell5").getChildGameObject ("objectObject4");
                 addObject ("objectObjOne2");
                 fixGameObject ();
   
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell7").getChildGameObject ("objectObject6") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell7").getChildGameObject ("objectObject6");
                 addObject ("objectObjOne0");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell8").getChildGameObject ("objectObject7") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell8").getChildGameObject ("objectObject7");
                 addObject ("objectObjOne4");
                 fixGameObject ();
   
   
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell10").getChildGameObject ("objectObject4") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell10").getChildGameObject ("objectObject4");
                 addObject ("objectObjOne4");
                 fixGameObject ();
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell10").getChildGameObject ("objectObject5") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell10").getChildGameObject ("objectObject5");
                 addObject ("objectObjOne2");
                 fixGameObject ();
                 
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject7") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject7");
                 addObject ("objectObjOne4");
                 fixGameObject ();
   
-                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject8") as GameObject;
+                activeGameObject = railwayScreen.getChildGameObject ("gridCell11").getChildGameObject ("objectObject8");
                 addObject ("objectObjOne2");
                 fixGameObject ();
               
@@ -527,7 +527,7 @@ public class ConstructorController : MonoBehaviour {
         // call offsets from it. Because the test is against Vector2.zero, a train whose left edge
         // really is at the origin would be re-captured each time.
         if (trainPosition == Vector2.zero) {
-            trainPosition = (Vector2)(GridOverlay.objectsLayer.getChildGameObject ("trainAll").GetComponent<RectTransform> ()).localPosition;
+            trainPosition = (GridOverlay.objectsLayer.getChildGameObject ("trainAll").GetComponent<RectTransform> ()).localPosition;
             trainPosition.x -= trainWidth / 2;
 
             (GridOverlay.objectsLayer.getChildGameObject ("trainAll").GetComponent<RectTransform> ()).localPosition = trainPosition;
@@ -761,8 +761,8 @@ public class ConstructorController : MonoBehaviour {
             // with float.ToString, and posX, posY, posZ, rotX, rotY and rotZ are later parsed with
             // float.Parse.
             var goObjects = new Dictionary<string, object> ();
-            goObjects.Add ("mainName", newGridCell.name.ToString ());
-            goObjects.Add ("objectTag", newGridCell.tag.ToString ());
+            goObjects.Add ("mainName", newGridCell.name);
+            goObjects.Add ("objectTag", newGridCell.tag);
             goObjects.Add ("objectName", saveObjectName);
             goObjects.Add ("posX", newGridCell.GetComponent<RectTransform> ().localPosition.x.ToString ());
             goObjects.Add ("posY", newGridCell.GetComponent<RectTransform> ().localPosition.y.ToString ());
@@ -1347,7 +1347,7 @@ public class ConstructorController : MonoBehaviour {
             if (!objectName.Contains ("railwayObj")) {
                 objectName = Regex.Replace (objectName, "[0-9]", String.Empty);
             }
-            newGridCell = (GameObject)Instantiate (objectObject, position, activeGameObject.transform.rotation);
+            newGridCell = Instantiate (objectObject, position, activeGameObject.transform.rotation);
             newGridCell.transform.SetParent (GridOverlay.objectsLayer.transform);
             if (!objectName.Contains ("railwayObj")) {
                 // The name is placement_direction_type_parent. For example,

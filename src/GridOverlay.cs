@@ -245,7 +245,7 @@ public class GridOverlay : MonoBehaviour {
     {
         for (int i = 0; i < countGrid; i++)
         {
-            GameObject tcc = Instantiate(gridSimple) as GameObject;
+            GameObject tcc = Instantiate(gridSimple);
             tcc.name = "gridCell" + i;
             tcc.transform.SetParent(grid.transform);
             tcc.transform.SetSiblingIndex(0);

@@ -1281,7 +1281,7 @@ public class MainController : MonoBehaviour
         newPos.y = newPos.y - 10;
         newPos.z = newPos.z + far;
 
-        GameObject obj = Instantiate(newObject, newPos, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(newObject, newPos, Quaternion.identity);
         obj.transform.parent = gameScreen.transform;
         obj.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         obj.GetComponent<SpriteRenderer>().sprite = sprite;
@@ -1361,7 +1361,7 @@ public class MainController : MonoBehaviour
             }
             newPos.z = newPos.z + far * f;
 
-            GameObject obj = Instantiate(newObject, newPos, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(newObject, newPos, Quaternion.identity);
             obj.transform.parent = gameScreen.transform;
             obj.transform.localScale = new Vector3(5, 5, 5);
             obj.GetComponent<SpriteRenderer>().sprite = sprite;
@@ -1453,43 +1453,43 @@ public class MainController : MonoBehaviour
                 
             }
 
-            GameObject obj = Instantiate(newObject, newPos, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(newObject, newPos, Quaternion.identity);
             obj.transform.parent = gameScreen.transform;
             obj.transform.localScale = new Vector3(8, 8, 8);
             obj.GetComponent<SpriteRenderer>().sprite = sprite;
             stationArray.Add(obj);
 
-            GameObject objlastPos = Instantiate(stopLine, lastPos, stopLine.transform.rotation) as GameObject;
+            GameObject objlastPos = Instantiate(stopLine, lastPos, stopLine.transform.rotation);
             objlastPos.transform.parent = gameScreen.transform;
             objlastPos.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
             allBlocks.Add(objlastPos);
 
-            GameObject signalLBefore = Instantiate(signal3, signalLeftBefore, signal3.transform.rotation) as GameObject;
+            GameObject signalLBefore = Instantiate(signal3, signalLeftBefore, signal3.transform.rotation);
             signalLBefore.transform.parent = gameScreen.transform;
             signalLBefore.transform.localScale = new Vector3(2, 2, 2);
             allSignalBefore.Add(signalLBefore);
 
-            GameObject signal = Instantiate(signal2, signalLeft, signal2.transform.rotation) as GameObject;
+            GameObject signal = Instantiate(signal2, signalLeft, signal2.transform.rotation);
             signal.transform.parent = gameScreen.transform;
             signal.transform.localScale = new Vector3(2, 2, 2);
             allSignalBefore.Add(signal);
 
-            GameObject signalMBefore = Instantiate(signal1, signalMiddleBefore, signal1.transform.rotation) as GameObject;
+            GameObject signalMBefore = Instantiate(signal1, signalMiddleBefore, signal1.transform.rotation);
             signalMBefore.transform.parent = gameScreen.transform;
             signalMBefore.transform.localScale = new Vector3(2, 2, 2);
             allSignalBefore.Add(signalMBefore);
 
-            GameObject signalRBefore = Instantiate(signal3, signalRightAfter, signal3.transform.rotation) as GameObject;
+            GameObject signalRBefore = Instantiate(signal3, signalRightAfter, signal3.transform.rotation);
             signalRBefore.transform.parent = gameScreen.transform;
             signalRBefore.transform.localScale = new Vector3(2, 2, 2);
             allSignalAfter.Add(signalRBefore);
 
-            GameObject signalMiddleBeforeAfter = Instantiate(signal2, signalMiddleAfter, signal2.transform.rotation) as GameObject;
+            GameObject signalMiddleBeforeAfter = Instantiate(signal2, signalMiddleAfter, signal2.transform.rotation);
             signalMiddleBeforeAfter.transform.parent = gameScreen.transform;
             signalMiddleBeforeAfter.transform.localScale = new Vector3(2, 2, 2);
             allSignalAfter.Add(signalMiddleBeforeAfter);
 
-            GameObject signalLBeforeAfter = Instantiate(signal1, signalLeftAfter, signal1.transform.rotation) as GameObject;
+            GameObject signalLBeforeAfter = Instantiate(signal1, signalLeftAfter, signal1.transform.rotation);
             signalLBeforeAfter.transform.parent = gameScreen.transform;
             signalLBeforeAfter.transform.localScale = new Vector3(2, 2, 2);
             allSignalAfter.Add(signalLBeforeAfter);
@@ -1600,7 +1600,7 @@ public class MainController : MonoBehaviour
 
             position.z = position.z + grassWidth - (grassWidth / 2);
 
-            GameObject obj = Instantiate(grassTerrain, position, rotation) as GameObject;
+            GameObject obj = Instantiate(grassTerrain, position, rotation);
             obj.transform.parent = gameScreen.transform;
             allGrass.Add(obj);
         }
@@ -1624,7 +1624,7 @@ public class MainController : MonoBehaviour
         // Rails are laid end to end using the sprite's z extent.
         position2.z = position2.z + railsWidth;
 
-        GameObject obj2 = Instantiate(rails, position2, rotation2) as GameObject;
+        GameObject obj2 = Instantiate(rails, position2, rotation2);
         obj2.transform.parent = gameScreen.transform;
         allRails.Add(obj2);
 
