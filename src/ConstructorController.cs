@@ -982,8 +982,6 @@ public class ConstructorController : MonoBehaviour {
 		
             Vector2 size = new Vector2 (activeGameObject.GetComponent<RectTransform> ().sizeDelta.x, activeGameObject.GetComponent<RectTransform> ().sizeDelta.y);
 		
-            int vertPos = 0;
-            int topPos = 0;
             int leftPos = 0;
             int rightPos = 0;
             int bottomPos = 0;
@@ -991,7 +989,6 @@ public class ConstructorController : MonoBehaviour {
             int countBottom = 0;
             int countTop = 0;
             int valcountBottom = 0;
-            int valcountTop = 0;
 		
             // occupedCellList, when not empty, must hold at least six values. Entries 0 and 1 are
             // the left and right counts, and 3 and 4 are the bottom and top counts.
@@ -1000,8 +997,6 @@ public class ConstructorController : MonoBehaviour {
             if (occupedCellList.Count > 0) {
                 minTopBottomLeft = Mathf.Min (occupedCellList [0], occupedCellList [1]);
                 minTopBottomRight = Mathf.Min (occupedCellList [3], occupedCellList [4]);
-                vertPos = (minTopBottomLeft + minTopBottomRight);
-                topPos = (occupedCellList [2] + occupedCellList [5]);
                 leftPos = occupedCellList [0];
                 rightPos = occupedCellList [1];
                 bottomPos = occupedCellList [2];
@@ -1684,7 +1679,6 @@ public class ConstructorController : MonoBehaviour {
             pos = 7;
         }
 
-        string pose = string.Empty;
         // Pastures cover two slots. With state 0, a right-hand slot also takes its left neighbour
         // in the same cell, and a left-hand slot also takes the right slot in the next cell. State
         // 1 mirrors this toward the previous cell.

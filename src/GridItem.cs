@@ -264,10 +264,9 @@ public class GridItem : MonoBehaviour {
     void checkOccupedCell()
     {
         string thisCell = SFun.getParentGameObject(this.gameObject, 1).name;
-        // Cell and slot numbers come from stripping every non-digit, so "gridCell12" gives 12 and
-        // "objectObject3" gives 3; any other digit in a name is joined into the number.
+        // The cell number comes from stripping every non-digit, so "gridCell12" gives 12; any other
+        // digit in the name is joined into the number.
         int thisCellNum = int.Parse(Regex.Replace(thisCell, "[^0-9]", string.Empty));
-        int thisCellNumber = int.Parse(Regex.Replace(this.gameObject.name, "[^0-9]", string.Empty));
 
         // The offsets do not follow the names: cell2, cell4 and cell6 are the cells one, two and
         // three steps forward, and cell1, cell3 and cell5 are one, two and three steps back.

@@ -14,7 +14,6 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     int countOffsetY;
 
     int newStay;
-    float curConst;
 
     int stayGridNum;
     string objectName;

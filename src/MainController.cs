@@ -28,7 +28,6 @@ public class MainController : MonoBehaviour
     private float destroyConst;
     private Vector3 camStartPosition, targetCam;
 
-    private int countpasstrain = 0;
     private bool startMotion, stopMotion, openDoors, curStationStop;
 
     public static string currentMission;
@@ -830,7 +829,6 @@ public class MainController : MonoBehaviour
 
                     // A station's zone is ±100 units around its z position.
                     float far = 100;
-                    float far2 = 100;
 
                     // Entering another station's zone makes it current and arms curStationStop,
                     // which is used for the pass-through check below.
@@ -838,7 +836,7 @@ public class MainController : MonoBehaviour
                     {
                         if (stationArray[i].transform.position.z - far <= gameObject.transform.position.z)
                         {
-                            if (stationArray[i].transform.position.z + far2 >= gameObject.transform.position.z)
+                            if (stationArray[i].transform.position.z + far >= gameObject.transform.position.z)
                             {
                                 currentStation = i;
                                 curStationStop = true;
@@ -850,7 +848,7 @@ public class MainController : MonoBehaviour
                     // Without this, a train at rest inside the zone would stop again on every
                     // frame.
                     if (stationArray[currentStation].transform.position.z - far >= gameObject.transform.position.z
-                        || stationArray[currentStation].transform.position.z + far2 <= gameObject.transform.position.z)
+                        || stationArray[currentStation].transform.position.z + far <= gameObject.transform.position.z)
                     {
                         checkStation = true;
                     }
@@ -863,7 +861,7 @@ public class MainController : MonoBehaviour
                         {
                             if (stationArray[i].transform.position.z - far <= gameObject.transform.position.z)
                             {
-                                if (stationArray[i].transform.position.z + far2 >= gameObject.transform.position.z)
+                                if (stationArray[i].transform.position.z + far >= gameObject.transform.position.z)
                                 {
                                     stopTrainStation();
                                 }
@@ -1385,9 +1383,6 @@ public class MainController : MonoBehaviour
             Vector3 signalMiddleBefore = startBarrier.transform.position;
             signalMiddleBefore.x = signalMiddleBefore.x + 20;
 
-            Vector3 signalRight = startBarrier.transform.position;
-            signalRight.x = signalRight.x + 20;
-
             Vector3 signalRightAfter = startBarrier.transform.position;
             signalRightAfter.x = signalRightAfter.x + 20;
 
@@ -1410,8 +1405,6 @@ public class MainController : MonoBehaviour
                 signalLeftBefore.z = -1000;
                 signalLeft.z = -1000;
                 signalMiddleBefore.z = -1000;
-
-                signalRight.z = -1000;
 
                 signalRightAfter.z = 390;
                 signalMiddleAfter.z = 690;
@@ -1444,8 +1437,6 @@ public class MainController : MonoBehaviour
                 signalLeftBefore.z = signalLeftBefore.z + far * f - 1000;
                 signalLeft.z = signalLeft.z + far * f - 600;
                 signalMiddleBefore.z = signalMiddleBefore.z + far * f - 300;
-
-                signalRight.z = signalRight.z + far * f;
 
                 signalRightAfter.z = signalRightAfter.z + far * f + 1000;
                 signalMiddleAfter.z = signalMiddleAfter.z + far * f + 600;

@@ -16,7 +16,6 @@ public class MissionController : MonoBehaviour {
     public List<string> missionNameArray = new List<string>();
     public List<string> missionArray = new List<string>();
     public List<string> missionNumArray = new List<string>();
-    Vector3 targetPos;
     public int clickedMission;
 
 	void Start () {
