@@ -98,7 +98,7 @@ public class MainController : MonoBehaviour
 
     private int currentWagon = 1, countCarriage = 1;
 
-    private float cns = 150;
+    private float tumbleOffset = 150;
     private bool startPass = true;
 
     void Awake()
@@ -165,31 +165,31 @@ public class MainController : MonoBehaviour
         // "carriage1".."carriage6". An empty carriage string means that slot is unused.
         if (!PlayerPrefs.GetString("constructorTrain").Equals(""))
         {
-            var dict = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
-            currentTrain = int.Parse((string)dict["train"]);
-            currentWagon = int.Parse((string)dict["wagon"]);
+            var savedTrain = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
+            currentTrain = int.Parse((string)savedTrain["train"]);
+            currentWagon = int.Parse((string)savedTrain["wagon"]);
 
             // Carriage 1 is always counted, and each non-empty carriage 2–6 adds one, so
             // countCarriage is 1..6. It multiplies the fare in waitPassOut.
             countCarriage = 1;
 
-            if (!((string)dict["carriage2"]).Equals(""))
+            if (!((string)savedTrain["carriage2"]).Equals(""))
             {
                 countCarriage++;
             }
-            if (!((string)dict["carriage3"]).Equals(""))
+            if (!((string)savedTrain["carriage3"]).Equals(""))
             {
                 countCarriage++;
             }
-            if (!((string)dict["carriage4"]).Equals(""))
+            if (!((string)savedTrain["carriage4"]).Equals(""))
             {
                 countCarriage++;
             }
-            if (!((string)dict["carriage5"]).Equals(""))
+            if (!((string)savedTrain["carriage5"]).Equals(""))
             {
                 countCarriage++;
             }
-            if (!((string)dict["carriage6"]).Equals(""))
+            if (!((string)savedTrain["carriage6"]).Equals(""))
             {
                 countCarriage++;
             }
@@ -458,9 +458,9 @@ public class MainController : MonoBehaviour
         if (stationArray.Count > 1)
         {
 
-            // ffurn is the travel distance per furnace tick: the second station's z divided by 50
-            // with integer truncation. A station at z 5000 gives one tick every 100 units.
-            int ffurn = (int)(stationArray[1].transform.position.z) / 50;   
+            // furnaceTick is the travel distance per furnace tick: the second station's z divided by
+            // 50 with integer truncation. A station at z 5000 gives one tick every 100 units.
+            int furnaceTick = (int)(stationArray[1].transform.position.z) / 50;   
 
             if (normalDirection)
             {
@@ -470,12 +470,12 @@ public class MainController : MonoBehaviour
                 if (curFurnaceLevel == 0)
                 {
 
-                    curFurnaceLevel = camStartPosition.z + ffurn;
+                    curFurnaceLevel = camStartPosition.z + furnaceTick;
 
                 }
 
                 // Each time the camera passes the tick position, one unit of furnace pressure is
-                // spent and the next tick is placed ffurn further along. Reverse travel mirrors
+                // spent and the next tick is placed furnaceTick further along. Reverse travel mirrors
                 // this with ≤ and subtraction.
                 if (transform.position.z >= curFurnaceLevel)
                 {
@@ -484,7 +484,7 @@ public class MainController : MonoBehaviour
                         furnaceCountClick--;
                     }
 
-                    curFurnaceLevel = transform.position.z + ffurn;
+                    curFurnaceLevel = transform.position.z + furnaceTick;
 
                     
                 }
@@ -500,7 +500,7 @@ public class MainController : MonoBehaviour
                         furnaceCountClick--;
                     }
 
-                    curFurnaceLevel = transform.position.z - ffurn;
+                    curFurnaceLevel = transform.position.z - furnaceTick;
 
                 }
 
@@ -530,14 +530,14 @@ public class MainController : MonoBehaviour
         {
 
             // Mission 10 receives 70% of the current speed, truncated to an int.
-            int pass = (int)(speedCamera * 0.7f);
+            int missionSpeed = (int)(speedCamera * 0.7f);
 
             if (currentMission.Equals("mission10"))
             {
 
                 if (PlayerPrefs.GetInt("mission10") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission10", pass);
+                    GetComponent<MissionController>().startMission("mission10", missionSpeed);
                 }
             }
 
@@ -828,15 +828,15 @@ public class MainController : MonoBehaviour
                 {
 
                     // A station's zone is ±100 units around its z position.
-                    float far = 100;
+                    float zone = 100;
 
                     // Entering another station's zone makes it current and arms curStationStop,
                     // which is used for the pass-through check below.
                     if (currentStation != i)
                     {
-                        if (stationArray[i].transform.position.z - far <= gameObject.transform.position.z)
+                        if (stationArray[i].transform.position.z - zone <= gameObject.transform.position.z)
                         {
-                            if (stationArray[i].transform.position.z + far >= gameObject.transform.position.z)
+                            if (stationArray[i].transform.position.z + zone >= gameObject.transform.position.z)
                             {
                                 currentStation = i;
                                 curStationStop = true;
@@ -847,8 +847,8 @@ public class MainController : MonoBehaviour
                     // checkStation is re-armed only after leaving the current station's zone.
                     // Without this, a train at rest inside the zone would stop again on every
                     // frame.
-                    if (stationArray[currentStation].transform.position.z - far >= gameObject.transform.position.z
-                        || stationArray[currentStation].transform.position.z + far <= gameObject.transform.position.z)
+                    if (stationArray[currentStation].transform.position.z - zone >= gameObject.transform.position.z
+                        || stationArray[currentStation].transform.position.z + zone <= gameObject.transform.position.z)
                     {
                         checkStation = true;
                     }
@@ -859,9 +859,9 @@ public class MainController : MonoBehaviour
                     {
                         if (checkStation)
                         {
-                            if (stationArray[i].transform.position.z - far <= gameObject.transform.position.z)
+                            if (stationArray[i].transform.position.z - zone <= gameObject.transform.position.z)
                             {
-                                if (stationArray[i].transform.position.z + far >= gameObject.transform.position.z)
+                                if (stationArray[i].transform.position.z + zone >= gameObject.transform.position.z)
                                 {
                                     stopTrainStation();
                                 }
@@ -877,7 +877,7 @@ public class MainController : MonoBehaviour
                         // this count once per station.
                         if (curStationStop && normalDirection)
                         {
-                            if (gameObject.transform.position.z > stationArray[currentStation].transform.position.z + far)
+                            if (gameObject.transform.position.z > stationArray[currentStation].transform.position.z + zone)
                             {
                                 curStationStop = false;
                                 Debug.Log("pass station 0");
@@ -894,7 +894,7 @@ public class MainController : MonoBehaviour
                         }
                         else if (curStationStop && !normalDirection)
                         {
-                            if (gameObject.transform.position.z < stationArray[currentStation].transform.position.z - far)
+                            if (gameObject.transform.position.z < stationArray[currentStation].transform.position.z - zone)
                             {
                                 curStationStop = false;
                                 Debug.Log("pass station 1");
@@ -961,7 +961,7 @@ public class MainController : MonoBehaviour
             {
                 // The tumble is parked back at the side it started from and hidden, and a new
                 // tumble is spawned ahead.
-                targetTumble.x = targetTumble.x - (cns * 2);
+                targetTumble.x = targetTumble.x - (tumbleOffset * 2);
                 tumble.transform.position = targetTumble;
                 tumble.SetActive(false);
                 addTumble();
@@ -973,7 +973,7 @@ public class MainController : MonoBehaviour
             tumble2.transform.position = Vector3.MoveTowards(tumble2.transform.position, targetTumble, 50 * Time.deltaTime);
             if (tumble2.transform.position.x == targetTumble.x)
             {
-                targetTumble.x = targetTumble.x + (cns * 2);
+                targetTumble.x = targetTumble.x + (tumbleOffset * 2);
                 tumble2.transform.position = targetTumble;
                 tumble2.SetActive(false);
                 addTumble();
@@ -1245,10 +1245,10 @@ public class MainController : MonoBehaviour
 
         // Random.Range with ints excludes the upper bound. The stone x offset is 20..109 or
         // −120..−31, which keeps the stones off the track.
-        int rot = UnityEngine.Random.Range(0, 100);
+        int side = UnityEngine.Random.Range(0, 100);
         int randomX;
 
-        if (rot < 50)
+        if (side < 50)
         {
             randomX = UnityEngine.Random.Range(20, 110);
         }
@@ -1290,8 +1290,8 @@ public class MainController : MonoBehaviour
     void addTumble()
     {
 
-        // The tumble spawns 500 units ahead in the travel direction and crosses 2 × cns (300)
-        // units sideways, from whichever side was picked.
+        // The tumble spawns 500 units ahead in the travel direction and crosses 2 × tumbleOffset
+        // (300) units sideways, from whichever side was picked.
         Vector3 newPos = transform.position;
 
         if (normalDirection)
@@ -1303,25 +1303,25 @@ public class MainController : MonoBehaviour
             newPos.z = newPos.z - 500;
         }
 
-        int rot = UnityEngine.Random.Range(0, 100);
+        int side = UnityEngine.Random.Range(0, 100);
 
         newPos.y = newPos.y - 10;
 
-        if (rot < 50)
+        if (side < 50)
         {
             tumble.SetActive(true);
-            newPos.x = newPos.x - cns;
+            newPos.x = newPos.x - tumbleOffset;
             targetTumble = newPos;
-            targetTumble.x = targetTumble.x + (cns * 2);
+            targetTumble.x = targetTumble.x + (tumbleOffset * 2);
             tumble.transform.position = newPos;
            
         }
         else
         {
             tumble2.SetActive(true);
-            newPos.x = newPos.x + cns;
+            newPos.x = newPos.x + tumbleOffset;
             targetTumble = newPos;
-            targetTumble.x = targetTumble.x - (cns * 2);
+            targetTumble.x = targetTumble.x - (tumbleOffset * 2);
             tumble2.transform.position = newPos;
         }
 
@@ -1337,7 +1337,7 @@ public class MainController : MonoBehaviour
 
         // Each constructor grid step is 400 world units along z, so far 3 lands at 1200 past the
         // start barrier.
-        float f = 400;
+        float gridStep = 400;
 
         if (name.Equals("objects"))
         {
@@ -1357,7 +1357,7 @@ public class MainController : MonoBehaviour
             {
                 newPos.x = newPos.x - 40;
             }
-            newPos.z = newPos.z + far * f;
+            newPos.z = newPos.z + far * gridStep;
 
             GameObject obj = Instantiate(newObject, newPos, Quaternion.identity);
             obj.transform.parent = gameScreen.transform;
@@ -1371,8 +1371,8 @@ public class MainController : MonoBehaviour
 
             Vector3 newPos = startBarrier.transform.position;
 
-            Vector3 lastPos = startBarrier.transform.position;
-            lastPos.y = lastPos.y - 4;
+            Vector3 stopLinePos = startBarrier.transform.position;
+            stopLinePos.y = stopLinePos.y - 4;
 
             Vector3 signalLeftBefore = startBarrier.transform.position;
             signalLeftBefore.x = signalLeftBefore.x + 20;
@@ -1400,7 +1400,7 @@ public class MainController : MonoBehaviour
             {
                 newPos.x = newPos.x + 35;
                 newPos.z = 90;
-                lastPos.z = 90;
+                stopLinePos.z = 90;
 
                 signalLeftBefore.z = -1000;
                 signalLeft.z = -1000;
@@ -1428,19 +1428,19 @@ public class MainController : MonoBehaviour
                 }
 
 
-                newPos.z = newPos.z + far * f;
-                lastPos.z = lastPos.z + far * f;
+                newPos.z = newPos.z + far * gridStep;
+                stopLinePos.z = stopLinePos.z + far * gridStep;
 
                 // Later stations get approach signals at −1000, −600 and −300 and
                 // reverse-direction signals at +1000, +600 and +300. For far 5, the station sits
                 // 2000 past the start barrier and its signals run from 1000 to 3000.
-                signalLeftBefore.z = signalLeftBefore.z + far * f - 1000;
-                signalLeft.z = signalLeft.z + far * f - 600;
-                signalMiddleBefore.z = signalMiddleBefore.z + far * f - 300;
+                signalLeftBefore.z = signalLeftBefore.z + far * gridStep - 1000;
+                signalLeft.z = signalLeft.z + far * gridStep - 600;
+                signalMiddleBefore.z = signalMiddleBefore.z + far * gridStep - 300;
 
-                signalRightAfter.z = signalRightAfter.z + far * f + 1000;
-                signalMiddleAfter.z = signalMiddleAfter.z + far * f + 600;
-                signalLeftAfter.z = signalLeftAfter.z + far * f + 300;
+                signalRightAfter.z = signalRightAfter.z + far * gridStep + 1000;
+                signalMiddleAfter.z = signalMiddleAfter.z + far * gridStep + 600;
+                signalLeftAfter.z = signalLeftAfter.z + far * gridStep + 300;
                 
             }
 
@@ -1450,40 +1450,40 @@ public class MainController : MonoBehaviour
             obj.GetComponent<SpriteRenderer>().sprite = sprite;
             stationArray.Add(obj);
 
-            GameObject objlastPos = Instantiate(stopLine, lastPos, stopLine.transform.rotation);
-            objlastPos.transform.parent = gameScreen.transform;
-            objlastPos.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
-            allBlocks.Add(objlastPos);
+            GameObject stopLineObject = Instantiate(stopLine, stopLinePos, stopLine.transform.rotation);
+            stopLineObject.transform.parent = gameScreen.transform;
+            stopLineObject.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
+            allBlocks.Add(stopLineObject);
 
             GameObject signalLBefore = Instantiate(signal3, signalLeftBefore, signal3.transform.rotation);
             signalLBefore.transform.parent = gameScreen.transform;
             signalLBefore.transform.localScale = new Vector3(2, 2, 2);
             allSignalBefore.Add(signalLBefore);
 
-            GameObject signal = Instantiate(signal2, signalLeft, signal2.transform.rotation);
-            signal.transform.parent = gameScreen.transform;
-            signal.transform.localScale = new Vector3(2, 2, 2);
-            allSignalBefore.Add(signal);
+            GameObject signalL = Instantiate(signal2, signalLeft, signal2.transform.rotation);
+            signalL.transform.parent = gameScreen.transform;
+            signalL.transform.localScale = new Vector3(2, 2, 2);
+            allSignalBefore.Add(signalL);
 
             GameObject signalMBefore = Instantiate(signal1, signalMiddleBefore, signal1.transform.rotation);
             signalMBefore.transform.parent = gameScreen.transform;
             signalMBefore.transform.localScale = new Vector3(2, 2, 2);
             allSignalBefore.Add(signalMBefore);
 
-            GameObject signalRBefore = Instantiate(signal3, signalRightAfter, signal3.transform.rotation);
-            signalRBefore.transform.parent = gameScreen.transform;
-            signalRBefore.transform.localScale = new Vector3(2, 2, 2);
-            allSignalAfter.Add(signalRBefore);
+            GameObject signalRAfter = Instantiate(signal3, signalRightAfter, signal3.transform.rotation);
+            signalRAfter.transform.parent = gameScreen.transform;
+            signalRAfter.transform.localScale = new Vector3(2, 2, 2);
+            allSignalAfter.Add(signalRAfter);
 
-            GameObject signalMiddleBeforeAfter = Instantiate(signal2, signalMiddleAfter, signal2.transform.rotation);
-            signalMiddleBeforeAfter.transform.parent = gameScreen.transform;
-            signalMiddleBeforeAfter.transform.localScale = new Vector3(2, 2, 2);
-            allSignalAfter.Add(signalMiddleBeforeAfter);
+            GameObject signalMAfter = Instantiate(signal2, signalMiddleAfter, signal2.transform.rotation);
+            signalMAfter.transform.parent = gameScreen.transform;
+            signalMAfter.transform.localScale = new Vector3(2, 2, 2);
+            allSignalAfter.Add(signalMAfter);
 
-            GameObject signalLBeforeAfter = Instantiate(signal1, signalLeftAfter, signal1.transform.rotation);
-            signalLBeforeAfter.transform.parent = gameScreen.transform;
-            signalLBeforeAfter.transform.localScale = new Vector3(2, 2, 2);
-            allSignalAfter.Add(signalLBeforeAfter);
+            GameObject signalLAfter = Instantiate(signal1, signalLeftAfter, signal1.transform.rotation);
+            signalLAfter.transform.parent = gameScreen.transform;
+            signalLAfter.transform.localScale = new Vector3(2, 2, 2);
+            allSignalAfter.Add(signalLAfter);
 
             // Only the signal set facing the current direction is active, including the signals of
             // stations added earlier.
@@ -1635,11 +1635,11 @@ public class MainController : MonoBehaviour
                     case 1:
                         
                             // The reward is 1000..1999 gold.
-                            int allmoneyCost = UnityEngine.Random.Range(1000, 2000);
-                            int allmoney = PlayerPrefs.GetInt("allmoney") + allmoneyCost;
+                            int reward = UnityEngine.Random.Range(1000, 2000);
+                            int allmoney = PlayerPrefs.GetInt("allmoney") + reward;
                             PlayerPrefs.SetInt("allmoney", allmoney);
 
-                            googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Game click").SetEventAction("Get Free Gold").SetEventLabel("Free gold").SetEventValue(allmoneyCost));
+                            googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Game click").SetEventAction("Get Free Gold").SetEventLabel("Free gold").SetEventValue(reward));
 
                             SFun.getChildGameObject(railwayScreen, "allmoney").GetComponent<SmoothCounter>().setTo = allmoney;
                             SFun.getChildGameObject(gameMenu, "countmoney").GetComponent<SmoothCounter>().setTo = allmoney;
@@ -1652,11 +1652,11 @@ public class MainController : MonoBehaviour
 
                             if (Application.systemLanguage.ToString().Equals("Russian"))
                             {
-                                SFun.getChildGameObject(goldMenu, "freegold").GetComponent<Text>().text = "Ты получил\n" + allmoneyCost + "$!";
+                                SFun.getChildGameObject(goldMenu, "freegold").GetComponent<Text>().text = "Ты получил\n" + reward + "$!";
                             }
                             else
                             {
-                                SFun.getChildGameObject(goldMenu, "freegold").GetComponent<Text>().text = "You got\n" + allmoneyCost + "$!";
+                                SFun.getChildGameObject(goldMenu, "freegold").GetComponent<Text>().text = "You got\n" + reward + "$!";
                             }
 
                             // The free-gold cooldown grows with each reward: 60 s, 300 s, 900 s,
@@ -2054,7 +2054,7 @@ public class MainController : MonoBehaviour
         }
 
         // The fare is 200..499 per carriage, so 3 carriages earn 600..1497.
-        int rout = UnityEngine.Random.Range(200, 500) * countCarriage;
+        int fare = UnityEngine.Random.Range(200, 500) * countCarriage;
 
         // The first door opening after a start or Reset pays nothing and only clears startPass.
         // Later openings add the fare and feed missions 1–3 and 13–15.
@@ -2067,11 +2067,11 @@ public class MainController : MonoBehaviour
         else
         {
 
-            int allmoneyCost = PlayerPrefs.GetInt("allmoney") + rout;
-            PlayerPrefs.SetInt("allmoney", allmoneyCost);
+            int allmoney = PlayerPrefs.GetInt("allmoney") + fare;
+            PlayerPrefs.SetInt("allmoney", allmoney);
 
-            SFun.getChildGameObject(gameMenu, "countmoney").GetComponent<SmoothCounter>().setTo = allmoneyCost;
-            SFun.getChildGameObject(railwayScreen, "allmoney").GetComponent<SmoothCounter>().setTo = allmoneyCost;
+            SFun.getChildGameObject(gameMenu, "countmoney").GetComponent<SmoothCounter>().setTo = allmoney;
+            SFun.getChildGameObject(railwayScreen, "allmoney").GetComponent<SmoothCounter>().setTo = allmoney;
 
             if (countCarriage == 1)
             {
@@ -2079,7 +2079,7 @@ public class MainController : MonoBehaviour
                 // Tutorial 35 appears for a single-carriage train once total gold reaches 3000
                 // after tutorial 32.
                 if (PlayerPrefs.GetInt("tutor32") == 1 && PlayerPrefs.GetInt("tutor35") == 0
-                && allmoneyCost >= 3000)
+                && allmoney >= 3000)
                 {
                     GetComponent<TutorialController>().showTutor(35, GetComponent<TutorialController>().tutorialArray[34], gameMenu, "cabin1", "cabin_furnace", (int)(Screen.width * 0.9), new Vector2((int)(Screen.width * 0.02), (int)(Screen.height * 0.02)), new Vector3(1, -1, 1),180);
                 }
@@ -2091,7 +2091,7 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission1") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission1", rout);
+                    GetComponent<MissionController>().startMission("mission1", fare);
                 }
 
             }
@@ -2100,7 +2100,7 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission2") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission2", rout);
+                    GetComponent<MissionController>().startMission("mission2", fare);
                 }
 
             }
@@ -2109,7 +2109,7 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission3") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission3", rout);
+                    GetComponent<MissionController>().startMission("mission3", fare);
                 }
 
             }
@@ -2118,7 +2118,7 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission13") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission13", rout);
+                    GetComponent<MissionController>().startMission("mission13", fare);
                 }
 
             }
@@ -2127,7 +2127,7 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission14") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission14", rout);
+                    GetComponent<MissionController>().startMission("mission14", fare);
                 }
 
             }
@@ -2136,13 +2136,13 @@ public class MainController : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("mission15") == 0)
                 {
-                    GetComponent<MissionController>().startMission("mission15", rout);
+                    GetComponent<MissionController>().startMission("mission15", fare);
                 }
 
             }
         }
 
-        SFun.getChildGameObject(gameMenu, "countpasstravel").GetComponent<SmoothCounter>().setTo = rout;
+        SFun.getChildGameObject(gameMenu, "countpasstravel").GetComponent<SmoothCounter>().setTo = fare;
 
         startDoors = true;
 
@@ -2379,20 +2379,20 @@ public class MainController : MonoBehaviour
                 // copied. It needs all eight keys.
                 if (!PlayerPrefs.GetString("constructorTrain").Equals(""))
                 {
-                    var dict = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
+                    var savedTrain = Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
 
-                    var dict2 = new Dictionary<string, object>();
+                    var newTrain = new Dictionary<string, object>();
 
-                    dict2.Add("train", (string)dict["train"]);
-                    dict2.Add("wagon", "0");
-                    dict2.Add("carriage1", (string)dict["carriage1"]);
-                    dict2.Add("carriage2", (string)dict["carriage2"]);
-                    dict2.Add("carriage3", (string)dict["carriage3"]);
-                    dict2.Add("carriage4", (string)dict["carriage4"]);
-                    dict2.Add("carriage5", (string)dict["carriage5"]);
-                    dict2.Add("carriage6", (string)dict["carriage6"]);
+                    newTrain.Add("train", (string)savedTrain["train"]);
+                    newTrain.Add("wagon", "0");
+                    newTrain.Add("carriage1", (string)savedTrain["carriage1"]);
+                    newTrain.Add("carriage2", (string)savedTrain["carriage2"]);
+                    newTrain.Add("carriage3", (string)savedTrain["carriage3"]);
+                    newTrain.Add("carriage4", (string)savedTrain["carriage4"]);
+                    newTrain.Add("carriage5", (string)savedTrain["carriage5"]);
+                    newTrain.Add("carriage6", (string)savedTrain["carriage6"]);
 
-                    PlayerPrefs.SetString("constructorTrain", Json.Serialize(dict2));
+                    PlayerPrefs.SetString("constructorTrain", Json.Serialize(newTrain));
                 }
                 
             }
@@ -2632,11 +2632,11 @@ public class MainController : MonoBehaviour
     public void BuyGoldPurchase(int count)
     {
 
-        int allmoneyCost = PlayerPrefs.GetInt("allmoney") + count;
-        PlayerPrefs.SetInt("allmoney", allmoneyCost);
+        int allmoney = PlayerPrefs.GetInt("allmoney") + count;
+        PlayerPrefs.SetInt("allmoney", allmoney);
 
-        SFun.getChildGameObject(railwayScreen, "allmoney").GetComponent<SmoothCounter>().setTo = allmoneyCost;
-        SFun.getChildGameObject(gameMenu, "countmoney").GetComponent<SmoothCounter>().setTo = allmoneyCost;
+        SFun.getChildGameObject(railwayScreen, "allmoney").GetComponent<SmoothCounter>().setTo = allmoney;
+        SFun.getChildGameObject(gameMenu, "countmoney").GetComponent<SmoothCounter>().setTo = allmoney;
 
     }
 
