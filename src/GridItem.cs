@@ -94,20 +94,20 @@ public class GridItem : MonoBehaviour {
             SFun.getChildGameObject(GridOverlay.addLayout, "addCategory").GetComponent<UnityEngine.UI.LayoutElement>().preferredWidth = GridOverlay.gridConst * 2.5f;
             // This must follow checkOccupedCell. The list has six entries only after that call
             // fills it.
-            int objectSoil = Mathf.Min(ConstructorController.occupedCellList[0], ConstructorController.occupedCellList[1]);
-            int objectSand = Mathf.Min(ConstructorController.occupedCellList[3], ConstructorController.occupedCellList[4]);
-            // StationDesk adds the shorter free run of the two slot pairs forward to the shorter
+            int minForward = Mathf.Min(ConstructorController.occupedCellList[0], ConstructorController.occupedCellList[1]);
+            int minBackward = Mathf.Min(ConstructorController.occupedCellList[3], ConstructorController.occupedCellList[4]);
+            // stationRoom adds the shorter free run of the two slot pairs forward to the shorter
             // one backward. With forward 3 and 5 and backward 1 and 0, that is 3 + 0 = 3, so
             // addStation1 and addStation2 show, and addStation3 does not because 3 is not above 3.
-            int StationDesk = objectSoil + objectSand;
-            int occupedSoil = ConstructorController.occupedCellList[0] + ConstructorController.occupedCellList[3];
-            int orrupedSand = ConstructorController.occupedCellList[1] + ConstructorController.occupedCellList[4];
+            int stationRoom = minForward + minBackward;
+            int freeFirstPair = ConstructorController.occupedCellList[0] + ConstructorController.occupedCellList[3];
+            int freeSecondPair = ConstructorController.occupedCellList[1] + ConstructorController.occupedCellList[4];
 
             // Slots 3 and 4 use the free counts of the first slot pair. Every other station-tagged
             // slot uses the second pair's counts.
             if(this.gameObject.name == "objectObject3" || this.gameObject.name == "objectObject4")
             {                
-                if(occupedSoil > 0)
+                if(freeFirstPair > 0)
                 {
                     SFun.getChildGameObject(GridOverlay.addLayout, "ic_6_cow").SetActive(true);
                     SFun.getChildGameObject(GridOverlay.addLayout, "ic_7_horse").SetActive(true);                    
@@ -124,7 +124,7 @@ public class GridItem : MonoBehaviour {
             }
             else
             {
-                if (orrupedSand > 0)
+                if (freeSecondPair > 0)
                 {
                     SFun.getChildGameObject(GridOverlay.addLayout, "ic_6_cow").SetActive(true);
                     SFun.getChildGameObject(GridOverlay.addLayout, "ic_7_horse").SetActive(true);
@@ -174,7 +174,7 @@ public class GridItem : MonoBehaviour {
                 // below countGrid - 2, so with 20 cells, 3 to 17 qualify.
                 if (availableToBuild && thisCell > 2 && thisCell < GridOverlay.countGrid - 2)
                 {
-                    // With no objects on screen, the menu opens without consulting StationDesk.
+                    // With no objects on screen, the menu opens without consulting stationRoom.
                     if (lastObject == 0)
                     {
                         SFun.getChildGameObject(GridOverlay.addLayout, "addCategory").GetComponent<UnityEngine.UI.LayoutElement>().preferredWidth = GridOverlay.gridConst * 3.5f;
@@ -182,7 +182,7 @@ public class GridItem : MonoBehaviour {
                     }
                     else
                     {
-                        if(StationDesk > 1)
+                        if(stationRoom > 1)
                         {
                             SFun.getChildGameObject(GridOverlay.addLayout, "addCategory").GetComponent<UnityEngine.UI.LayoutElement>().preferredWidth = GridOverlay.gridConst * 3.5f;
                             SFun.getChildGameObject(GridOverlay.addLayout, "addCategory4").SetActive(true);
@@ -195,7 +195,7 @@ public class GridItem : MonoBehaviour {
                         {
                             SFun.getChildGameObject(GridOverlay.addLayout, "addCategory4").SetActive(false);
                         }
-                        if(StationDesk > 2)
+                        if(stationRoom > 2)
                         {
                             SFun.getChildGameObject(GridOverlay.addLayout, "addStation2").SetActive(true);
                             SFun.getChildGameObject(GridOverlay.addLayout, "station2Price").SetActive(true);
@@ -204,7 +204,7 @@ public class GridItem : MonoBehaviour {
                         {
                             SFun.getChildGameObject(GridOverlay.addLayout, "addStation3").SetActive(false);
                         }
-                        if (StationDesk > 3)
+                        if (stationRoom > 3)
                         {
                             SFun.getChildGameObject(GridOverlay.addLayout, "addStation3").SetActive(true);
                             SFun.getChildGameObject(GridOverlay.addLayout, "station3Price").SetActive(true);
@@ -268,14 +268,12 @@ public class GridItem : MonoBehaviour {
         // digit in the name is joined into the number.
         int thisCellNum = int.Parse(Regex.Replace(thisCell, "[^0-9]", string.Empty));
 
-        // The offsets do not follow the names: cell2, cell4 and cell6 are the cells one, two and
-        // three steps forward, and cell1, cell3 and cell5 are one, two and three steps back.
-        int cell1 = thisCellNum - 1;
-        int cell2 = thisCellNum + 1;
-        int cell3 = thisCellNum - 2;
-        int cell4 = thisCellNum + 2;
-        int cell5 = thisCellNum - 3;
-        int cell6 = thisCellNum + 3;
+        int cellBack1 = thisCellNum - 1;
+        int cellForward1 = thisCellNum + 1;
+        int cellBack2 = thisCellNum - 2;
+        int cellForward2 = thisCellNum + 2;
+        int cellBack3 = thisCellNum - 3;
+        int cellForward3 = thisCellNum + 3;
                               
         int CountForward1 = 0;
         int CountForward2 = 0;
@@ -301,12 +299,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell.Add("gridCell" + cell2 + "_objectObject3"); occupedCell.Add("gridCell" + cell2 + "_objectObject4");
+                occupedCell.Add("gridCell" + cellForward1 + "_objectObject3"); occupedCell.Add("gridCell" + cellForward1 + "_objectObject4");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell.Add("gridCell" + cell4 + "_objectObject3"); occupedCell.Add("gridCell" + cell4 + "_objectObject4");
+                occupedCell.Add("gridCell" + cellForward2 + "_objectObject3"); occupedCell.Add("gridCell" + cellForward2 + "_objectObject4");
             }
  
             // The count stops at the first occupied entry, so it holds the number of free slots
@@ -332,12 +330,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell1.Add("gridCell" + cell2 + "_objectObject5"); occupedCell1.Add("gridCell" + cell2 + "_objectObject6");
+                occupedCell1.Add("gridCell" + cellForward1 + "_objectObject5"); occupedCell1.Add("gridCell" + cellForward1 + "_objectObject6");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell1.Add("gridCell" + cell4 + "_objectObject5"); occupedCell1.Add("gridCell" + cell4 + "_objectObject6");
+                occupedCell1.Add("gridCell" + cellForward2 + "_objectObject5"); occupedCell1.Add("gridCell" + cellForward2 + "_objectObject6");
             }
    
             foreach (string cell in occupedCell1)
@@ -359,17 +357,17 @@ public class GridItem : MonoBehaviour {
             
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell.Add("gridCell" + cell2 + "_objectObject3"); occupedCell.Add("gridCell" + cell2 + "_objectObject4");
+                occupedCell.Add("gridCell" + cellForward1 + "_objectObject3"); occupedCell.Add("gridCell" + cellForward1 + "_objectObject4");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell.Add("gridCell" + cell4 + "_objectObject3"); occupedCell.Add("gridCell" + cell4 + "_objectObject4");
+                occupedCell.Add("gridCell" + cellForward2 + "_objectObject3"); occupedCell.Add("gridCell" + cellForward2 + "_objectObject4");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 4)
             {
-                occupedCell.Add("gridCell" + cell6 + "_objectObject3");
+                occupedCell.Add("gridCell" + cellForward3 + "_objectObject3");
             }
 
             foreach (string cell in occupedCell)
@@ -388,17 +386,17 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell1.Add("gridCell" + cell2 + "_objectObject5"); occupedCell1.Add("gridCell" + cell2 + "_objectObject6");
+                occupedCell1.Add("gridCell" + cellForward1 + "_objectObject5"); occupedCell1.Add("gridCell" + cellForward1 + "_objectObject6");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell1.Add("gridCell" + cell4 + "_objectObject5"); occupedCell1.Add("gridCell" + cell4 + "_objectObject6");
+                occupedCell1.Add("gridCell" + cellForward2 + "_objectObject5"); occupedCell1.Add("gridCell" + cellForward2 + "_objectObject6");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 4)
             {
-                occupedCell1.Add("gridCell" + cell6 + "_objectObject5");
+                occupedCell1.Add("gridCell" + cellForward3 + "_objectObject5");
             }
 
             foreach (string cell in occupedCell1)
@@ -425,12 +423,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell.Add("gridCell" + cell2 + "_objectObject7"); occupedCell.Add("gridCell" + cell2 + "_objectObject8");
+                occupedCell.Add("gridCell" + cellForward1 + "_objectObject7"); occupedCell.Add("gridCell" + cellForward1 + "_objectObject8");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell.Add("gridCell" + cell4 + "_objectObject7"); occupedCell.Add("gridCell" + cell4 + "_objectObject8");
+                occupedCell.Add("gridCell" + cellForward2 + "_objectObject7"); occupedCell.Add("gridCell" + cellForward2 + "_objectObject8");
             }
 
             foreach (string cell in occupedCell)
@@ -452,17 +450,17 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum <= GridOverlay.countGrid - 2)
             {
-                occupedCell.Add("gridCell" + cell2 + "_objectObject7"); occupedCell.Add("gridCell" + cell2 + "_objectObject8");
+                occupedCell.Add("gridCell" + cellForward1 + "_objectObject7"); occupedCell.Add("gridCell" + cellForward1 + "_objectObject8");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 3)
             {
-                occupedCell.Add("gridCell" + cell4 + "_objectObject7"); occupedCell.Add("gridCell" + cell4 + "_objectObject8");
+                occupedCell.Add("gridCell" + cellForward2 + "_objectObject7"); occupedCell.Add("gridCell" + cellForward2 + "_objectObject8");
             }
 
             if (thisCellNum <= GridOverlay.countGrid - 4)
             {
-                occupedCell.Add("gridCell" + cell6 + "_objectObject7");
+                occupedCell.Add("gridCell" + cellForward3 + "_objectObject7");
             }
 
             foreach (string cell in occupedCell)
@@ -486,16 +484,16 @@ public class GridItem : MonoBehaviour {
             List<string> occupedCell2 = new List<string>();
             if (thisCellNum >= 1)
             {
-                occupedCell2.Add("gridCell" + cell1 + "_objectObject4"); occupedCell2.Add("gridCell" + cell1 + "_objectObject3");
+                occupedCell2.Add("gridCell" + cellBack1 + "_objectObject4"); occupedCell2.Add("gridCell" + cellBack1 + "_objectObject3");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell2.Add("gridCell" + cell3 + "_objectObject4"); occupedCell2.Add("gridCell" + cell3 + "_objectObject3");
+                occupedCell2.Add("gridCell" + cellBack2 + "_objectObject4"); occupedCell2.Add("gridCell" + cellBack2 + "_objectObject3");
             }
             if (thisCellNum >= 3)
             {
-                occupedCell2.Add("gridCell" + cell5 + "_objectObject4");
+                occupedCell2.Add("gridCell" + cellBack3 + "_objectObject4");
             }
 
             foreach (string cell in occupedCell2)
@@ -513,16 +511,16 @@ public class GridItem : MonoBehaviour {
             List<string> occupedCell3 = new List<string>();
             if (thisCellNum >= 1)
             {
-                occupedCell3.Add("gridCell" + cell1 + "_objectObject6"); occupedCell3.Add("gridCell" + cell1 + "_objectObject5");
+                occupedCell3.Add("gridCell" + cellBack1 + "_objectObject6"); occupedCell3.Add("gridCell" + cellBack1 + "_objectObject5");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell3.Add("gridCell" + cell3 + "_objectObject6"); occupedCell3.Add("gridCell" + cell3 + "_objectObject5");
+                occupedCell3.Add("gridCell" + cellBack2 + "_objectObject6"); occupedCell3.Add("gridCell" + cellBack2 + "_objectObject5");
             }
             if (thisCellNum >= 3)
             {
-                occupedCell3.Add("gridCell" + cell5 + "_objectObject6");
+                occupedCell3.Add("gridCell" + cellBack3 + "_objectObject6");
             }
 
             foreach (string cell in occupedCell3)
@@ -548,12 +546,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum >= 1)
             {
-                occupedCell.Add("gridCell" + cell1 + "_objectObject4"); occupedCell.Add("gridCell" + cell1 + "_objectObject3");
+                occupedCell.Add("gridCell" + cellBack1 + "_objectObject4"); occupedCell.Add("gridCell" + cellBack1 + "_objectObject3");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell.Add("gridCell" + cell3 + "_objectObject4"); occupedCell.Add("gridCell" + cell3 + "_objectObject3");
+                occupedCell.Add("gridCell" + cellBack2 + "_objectObject4"); occupedCell.Add("gridCell" + cellBack2 + "_objectObject3");
             }
 
             foreach (string cell in occupedCell)
@@ -576,12 +574,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum >= 1)
             {
-                occupedCell1.Add("gridCell" + cell1 + "_objectObject6"); occupedCell1.Add("gridCell" + cell1 + "_objectObject5");
+                occupedCell1.Add("gridCell" + cellBack1 + "_objectObject6"); occupedCell1.Add("gridCell" + cellBack1 + "_objectObject5");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell1.Add("gridCell" + cell3 + "_objectObject6"); occupedCell1.Add("gridCell" + cell3 + "_objectObject5");
+                occupedCell1.Add("gridCell" + cellBack2 + "_objectObject6"); occupedCell1.Add("gridCell" + cellBack2 + "_objectObject5");
             }
 
             foreach (string cell in occupedCell1)
@@ -603,17 +601,17 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum >= 1)
             {
-                occupedCell.Add("gridCell" + cell1 + "_objectObject8"); occupedCell.Add("gridCell" + cell1 + "_objectObject7");
+                occupedCell.Add("gridCell" + cellBack1 + "_objectObject8"); occupedCell.Add("gridCell" + cellBack1 + "_objectObject7");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell.Add("gridCell" + cell3 + "_objectObject8"); occupedCell.Add("gridCell" + cell3 + "_objectObject7");
+                occupedCell.Add("gridCell" + cellBack2 + "_objectObject8"); occupedCell.Add("gridCell" + cellBack2 + "_objectObject7");
             }
 
             if (thisCellNum >= 3)
             {
-                occupedCell.Add("gridCell" + cell5 + "_objectObject8");
+                occupedCell.Add("gridCell" + cellBack3 + "_objectObject8");
             }
 
             foreach (string cell in occupedCell)
@@ -640,12 +638,12 @@ public class GridItem : MonoBehaviour {
 
             if (thisCellNum >= 1)
             {
-                occupedCell.Add("gridCell" + cell1 + "_objectObject8"); occupedCell.Add("gridCell" + cell1 + "_objectObject7");
+                occupedCell.Add("gridCell" + cellBack1 + "_objectObject8"); occupedCell.Add("gridCell" + cellBack1 + "_objectObject7");
             }
 
             if (thisCellNum >= 2)
             {
-                occupedCell.Add("gridCell" + cell3 + "_objectObject8"); occupedCell.Add("gridCell" + cell3 + "_objectObject7");
+                occupedCell.Add("gridCell" + cellBack2 + "_objectObject8"); occupedCell.Add("gridCell" + cellBack2 + "_objectObject7");
             }
 
             foreach (string cell in occupedCell)
