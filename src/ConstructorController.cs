@@ -293,7 +293,7 @@ public class ConstructorController : MonoBehaviour {
         }
         // Locomotive index 2 is the long one: three cells wide instead of two. That extra cell is
         // carried into every width below.
-        bool havyWeight = false;
+        bool heavyWeight = false;
 
         
         
@@ -318,7 +318,7 @@ public class ConstructorController : MonoBehaviour {
                 
             int train = int.Parse ((string)goObjects ["train"]);
             if (train == 2) {
-                havyWeight = true;
+                heavyWeight = true;
             }
 
             // Hides the buy buttons for locomotives the player already owns or has surpassed.
@@ -428,7 +428,7 @@ public class ConstructorController : MonoBehaviour {
 
         // Sizes are reapplied on every call, because gridConst is a cell size in pixels and the
         // locomotive may have changed length.
-        if (havyWeight) {
+        if (heavyWeight) {
             GridOverlay.objectsLayer.getChildGameObject ("trainObject").GetComponent<RectTransform> ().sizeDelta = new Vector2 (3 * GridOverlay.gridConst, GridOverlay.gridConst);
         } else {
             GridOverlay.objectsLayer.getChildGameObject ("trainObject").GetComponent<RectTransform> ().sizeDelta = new Vector2 (2 * GridOverlay.gridConst, GridOverlay.gridConst);
@@ -453,37 +453,37 @@ public class ConstructorController : MonoBehaviour {
         float trainWidth = 6 * GridOverlay.gridConst;
 		
         if (GridOverlay.objectsLayer.getChildGameObject ("carriageObject6").activeSelf) {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 16 * GridOverlay.gridConst;
             } else {
                 trainWidth = 15 * GridOverlay.gridConst;
             }
         } else if (GridOverlay.objectsLayer.getChildGameObject ("carriageObject5").activeSelf) {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 14 * GridOverlay.gridConst;
             } else {
                 trainWidth = 13 * GridOverlay.gridConst;
             }
         } else if (GridOverlay.objectsLayer.getChildGameObject ("carriageObject4").activeSelf) {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 12 * GridOverlay.gridConst;
             } else {
                 trainWidth = 11 * GridOverlay.gridConst;
             }
         } else if (GridOverlay.objectsLayer.getChildGameObject ("carriageObject3").activeSelf) {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 10 * GridOverlay.gridConst;
             } else {
                 trainWidth = 9 * GridOverlay.gridConst;
             }
         } else if (GridOverlay.objectsLayer.getChildGameObject ("carriageObject2").activeSelf) {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 8 * GridOverlay.gridConst;
             } else {
                 trainWidth = 7 * GridOverlay.gridConst;
             }
         } else {
-            if (havyWeight) {
+            if (heavyWeight) {
                 trainWidth = 6 * GridOverlay.gridConst;
             } else {
                 trainWidth = 5 * GridOverlay.gridConst;
@@ -499,13 +499,13 @@ public class ConstructorController : MonoBehaviour {
 
             (GridOverlay.objectsLayer.getChildGameObject ("trainAll").GetComponent<RectTransform> ()).position = new Vector2 (Screen.width - trainWidth / 2, GridOverlay.gridConst * 3.8f);
         } else {
-            // xtrain is camera Z travel per rail piece, from the camera position stored in
+            // railLength is camera Z travel per rail piece, from the camera position stored in
             // lastCamPosition. The current camera Z is turned into pieces travelled, each piece is
             // counted as two cells, and the train width is taken off. For example, if
-            // lastCamPosition.z = 2600 with 13 rails, then xtrain = 10. A camera Z of 1000 is 5
+            // lastCamPosition.z = 2600 with 13 rails, then railLength = 10. A camera Z of 1000 is 5
             // pieces, which gives 5 × 2 × 100 − 1000 = 0 with gridConst 100 and width 1000.
-            float xtrain = lastCamPosition.z / 20 / onScreenRailway.Count;
-            float mainCountTrain = mainCam.transform.position.z / 20 / xtrain * GridOverlay.gridConst * 2 - trainWidth;
+            float railLength = lastCamPosition.z / 20 / onScreenRailway.Count;
+            float mainCountTrain = mainCam.transform.position.z / 20 / railLength * GridOverlay.gridConst * 2 - trainWidth;
             // The train centre is clamped so the whole train stays between endStop (left) and
             // startStop (right). That is why half the width is added at each end.
             float minCamX = GridOverlay.objectsLayer.getChildGameObject ("endStop").GetComponent<RectTransform> ().localPosition.x + trainWidth / 2;
@@ -559,8 +559,8 @@ public class ConstructorController : MonoBehaviour {
     /// </summary>
     public void checkTrainScroll () {
         float countWidth = railwayScreen.getChildGameObject ("inner").GetComponent<RectTransform> ().sizeDelta.x;
-        float xrail = lastCamPosition.z / 20 / onScreenRailway.Count;
-        float mainCount = mainCam.transform.position.z / 20 / xrail;
+        float railLength = lastCamPosition.z / 20 / onScreenRailway.Count;
+        float mainCount = mainCam.transform.position.z / 20 / railLength;
         float xmain = mainCount * 2 * GridOverlay.gridConst / countWidth;
 		
         railwayScreen.getChildGameObject ("scrollMap").GetComponent<ScrollRect> ().horizontalNormalizedPosition = 1f - xmain + 0.03f;
@@ -652,11 +652,11 @@ public class ConstructorController : MonoBehaviour {
                         checkElement ();
 
                     } else {
-                        int money = UnityEngine.Random.Range (1000, 2000);
-                        int getMoney = PlayerPrefs.GetInt ("allmoney") + money;
-                        PlayerPrefs.SetInt ("allmoney", getMoney);
-                        railwayScreen.getChildGameObject ("allmoney").GetComponent<SmoothCounter> ().setTo = getMoney;
-                        gameMenu.getChildGameObject ("countmoney").GetComponent<SmoothCounter> ().setTo = getMoney;
+                        int reward = UnityEngine.Random.Range (1000, 2000);
+                        int allmoney = PlayerPrefs.GetInt ("allmoney") + reward;
+                        PlayerPrefs.SetInt ("allmoney", allmoney);
+                        railwayScreen.getChildGameObject ("allmoney").GetComponent<SmoothCounter> ().setTo = allmoney;
+                        gameMenu.getChildGameObject ("countmoney").GetComponent<SmoothCounter> ().setTo = allmoney;
 					
                         if (PlayerPrefs.GetInt ("tutor34") == 0) {
                             mainCam.GetComponent<TutorialController> ().showTutor (34, mainCam.GetComponent<TutorialController> ().tutorialArray [33], railwayScreen, "root", "togame", (int)(Screen.width * 0.7), new Vector2 ((int)(Screen.width * 0.02), (int)(Screen.height * 0.02)), new Vector3 (0, 0, 0), 40f);
@@ -982,27 +982,27 @@ public class ConstructorController : MonoBehaviour {
 		
             Vector2 size = new Vector2 (activeGameObject.GetComponent<RectTransform> ().sizeDelta.x, activeGameObject.GetComponent<RectTransform> ().sizeDelta.y);
 		
-            int leftPos = 0;
-            int rightPos = 0;
-            int bottomPos = 0;
+            int countForward1 = 0;
+            int countForward2 = 0;
+            int countForward3 = 0;
 
-            int countBottom = 0;
-            int countTop = 0;
-            int valcountBottom = 0;
+            int countBackward1 = 0;
+            int countBackward2 = 0;
+            int countBackward3 = 0;
 		
-            // occupedCellList, when not empty, must hold at least six values. Entries 0 and 1 are
-            // the left and right counts, and 3 and 4 are the bottom and top counts.
-            // minTopBottomLeft and minTopBottomRight take the smaller of each pair. They are
-            // fields, so addPosName later reads the values from this call.
+            // occupedCellList, when not empty, must hold at least six values: the forward counts of
+            // slot pairs 3/4, 5/6 and 7/8, then their backward counts. minTopBottomLeft and
+            // minTopBottomRight take the smaller forward and backward count of the first two
+            // pairs. They are fields, so addPosName later reads the values from this call.
             if (occupedCellList.Count > 0) {
                 minTopBottomLeft = Mathf.Min (occupedCellList [0], occupedCellList [1]);
                 minTopBottomRight = Mathf.Min (occupedCellList [3], occupedCellList [4]);
-                leftPos = occupedCellList [0];
-                rightPos = occupedCellList [1];
-                bottomPos = occupedCellList [2];
-                countBottom = occupedCellList [3];
-                countTop = occupedCellList [4];
-                valcountBottom = occupedCellList [5];
+                countForward1 = occupedCellList [0];
+                countForward2 = occupedCellList [1];
+                countForward3 = occupedCellList [2];
+                countBackward1 = occupedCellList [3];
+                countBackward2 = occupedCellList [4];
+                countBackward3 = occupedCellList [5];
 			
             }
 
@@ -1094,21 +1094,21 @@ public class ConstructorController : MonoBehaviour {
                 // taken.
                 addHorseState = 0;
                 if (activeGameObject.name.Equals ("objectObject3") || activeGameObject.name.Equals ("objectObject4")) {
-                    if (leftPos > 0) {
+                    if (countForward1 > 0) {
                         addHorseState = 0;
-                    } else if (countBottom > 0) {
+                    } else if (countBackward1 > 0) {
                         addHorseState = 1;
                     }
                 } else if (activeGameObject.name.Equals ("objectObject5") || activeGameObject.name.Equals ("objectObject6")) {
-                    if (rightPos > 0) {
+                    if (countForward2 > 0) {
                         addHorseState = 0;
-                    } else if (countTop > 0) {
+                    } else if (countBackward2 > 0) {
                         addHorseState = 1;
                     }
                 } else if (activeGameObject.name.Equals ("objectObject7") || activeGameObject.name.Equals ("objectObject8")) {
-                    if (bottomPos > 0) {
+                    if (countForward3 > 0) {
                         addHorseState = 0;
-                    } else if (valcountBottom > 0) {
+                    } else if (countBackward3 > 0) {
                         addHorseState = 1;
                     }
                 }
@@ -1191,19 +1191,19 @@ public class ConstructorController : MonoBehaviour {
 			
                 addStationState = 0;
                 bool isTop = false;
-                // coundWidth is compared with the free counts to choose a side. A station needs
-                // more free cells than its coundWidth on a side to extend that way.
-                int coundWidth = 1;
+                // stationReach is compared with the free counts to choose a side. A station needs
+                // more free cells than its stationReach on a side to extend that way.
+                int stationReach = 1;
                 if (countSprite == 0) {
-                    coundWidth = 1;
+                    stationReach = 1;
                     size = new Vector2 (GridOverlay.gridConst * 3, GridOverlay.gridConst * 2);
                 
                 } else if (countSprite == 1) {
-                    coundWidth = 2;
+                    stationReach = 2;
                     size = new Vector2 (GridOverlay.gridConst * 4, GridOverlay.gridConst * 2);
 			
                 } else if (countSprite == 2) {
-                    coundWidth = 3;
+                    stationReach = 3;
                     size = new Vector2 (GridOverlay.gridConst * 5, GridOverlay.gridConst * 3);
 				
                 }
@@ -1212,9 +1212,9 @@ public class ConstructorController : MonoBehaviour {
                 // when neither side has room. This only applies in the top or middle slots
                 // (objectObject3–6). Bottom slots keep 0.
                 if (activeGameObject.name.Equals ("objectObject3") || activeGameObject.name.Equals ("objectObject4") || activeGameObject.name.Equals ("objectObject5") || activeGameObject.name.Equals ("objectObject6")) {
-                    if (minTopBottomLeft > coundWidth) {
+                    if (minTopBottomLeft > stationReach) {
                         addStationState = 0;
-                    } else if (minTopBottomRight > coundWidth) {
+                    } else if (minTopBottomRight > stationReach) {
                         addStationState = 2;
                     } else {
                         addStationState = 1;
