@@ -13,9 +13,9 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     int countOffsetX;
     int countOffsetY;
 
-    int newStay;
+    int newGridNum;
 
-    int stayGridNum;
+    int startGridNum;
     string objectName;
 
     string startName;
@@ -162,24 +162,24 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         }
 
         //выбираем значемое белым, т.е. номер в имени объекта
-        stayGridNum = int.Parse(System.Text.RegularExpressions.Regex.Replace(gameObject.name, @"[^0-9]", string.Empty));
+        startGridNum = int.Parse(System.Text.RegularExpressions.Regex.Replace(gameObject.name, @"[^0-9]", string.Empty));
 
         //Получаем имя объекта без числа в конце (например left_rail_),
         //чтобы к нему сложить новое число
         objectName = System.Text.RegularExpressions.Regex.Replace(gameObject.name, @"[0-9]", string.Empty);
 
-        newStay = stayGridNum;
+        newGridNum = startGridNum;
     }
 
     void setStopPosition()
     {
 
-        newStay = stayGridNum - (countOffsetX / 2);
+        newGridNum = startGridNum - (countOffsetX / 2);
 
 
         if ((countOffsetX % 2) == 0)
         {
-            gameObject.name = objectName + newStay;
+            gameObject.name = objectName + newGridNum;
 
             
 
@@ -190,27 +190,27 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             {
                 if (objectName.Contains("left_"))
                 {
-                    newStay++;
+                    newGridNum++;
 
-                    gameObject.name = objectName.Replace("left_", "right_") + newStay;
+                    gameObject.name = objectName.Replace("left_", "right_") + newGridNum;
                 }
                 else
                 {
-                    gameObject.name = objectName.Replace("right_", "left_") + newStay;
+                    gameObject.name = objectName.Replace("right_", "left_") + newGridNum;
                 }
             }
             else
             {
                 if (objectName.Contains("left_"))
                 {
-                    gameObject.name = objectName.Replace("left_", "right_") + newStay;
+                    gameObject.name = objectName.Replace("left_", "right_") + newGridNum;
 
                 }
                 else
                 {
-                    newStay--;
+                    newGridNum--;
 
-                    gameObject.name = objectName.Replace("right_", "left_") + newStay;
+                    gameObject.name = objectName.Replace("right_", "left_") + newGridNum;
                 }
             }
 
@@ -268,12 +268,12 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     if (objectName.Contains("bottombottom_"))
                     {
                         objectName = objectName.Replace("bottombottom_", "toptop_");
-                        gameObject.name = objectName + newStay;
+                        gameObject.name = objectName + newGridNum;
                     }
                     else if (objectName.Contains("topbottom_"))
                     {
                         objectName = objectName.Replace("topbottom_", "toptop_");
-                        gameObject.name = objectName + newStay;
+                        gameObject.name = objectName + newGridNum;
                     }
                 }
                 else if ((transform.position.y > (4 * GridOverlay.gridConst)) && (transform.position.y < (5 * GridOverlay.gridConst)))
@@ -281,12 +281,12 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     if (objectName.Contains("bottombottom_"))
                     {
                         objectName = objectName.Replace("bottombottom_", "topbottom_");
-                        gameObject.name = objectName + newStay;
+                        gameObject.name = objectName + newGridNum;
                     }
                     else if (objectName.Contains("toptop_"))
                     {
                         objectName = objectName.Replace("toptop_", "topbottom_");
-                        gameObject.name = objectName + newStay;
+                        gameObject.name = objectName + newGridNum;
                     }
                 }
                 else if ((transform.position.y > (2 * GridOverlay.gridConst)) && (transform.position.y < (3 * GridOverlay.gridConst)))
@@ -294,14 +294,14 @@ public class GridObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
                     if (objectName.Contains("topbottom_"))
                     {
                         objectName = objectName.Replace("topbottom_", "bottombottom_");
-                        gameObject.name = objectName + newStay;
+                        gameObject.name = objectName + newGridNum;
                     }
                     else if (objectName.Contains("toptop_"))
                     {
                         objectName = objectName.Replace("toptop_", "bottombottom_");
                     }
 
-                    gameObject.name = objectName + newStay;
+                    gameObject.name = objectName + newGridNum;
 
                 }
 

@@ -245,14 +245,14 @@ public class GridOverlay : MonoBehaviour {
     {
         for (int i = 0; i < countGrid; i++)
         {
-            GameObject tcc = Instantiate(gridSimple);
-            tcc.name = "gridCell" + i;
-            tcc.transform.SetParent(grid.transform);
-            tcc.transform.SetSiblingIndex(0);
+            GameObject gridCell = Instantiate(gridSimple);
+            gridCell.name = "gridCell" + i;
+            gridCell.transform.SetParent(grid.transform);
+            gridCell.transform.SetSiblingIndex(0);
 
-            SFun.getChildGameObject(tcc, "grid_obj_top").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst, gridConst);
-            SFun.getChildGameObject(tcc, "grid_rail").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst * 2, gridConst);
-            SFun.getChildGameObject(tcc, "grid_obj_bottom").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst, gridConst);
+            SFun.getChildGameObject(gridCell, "grid_obj_top").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst, gridConst);
+            SFun.getChildGameObject(gridCell, "grid_rail").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst * 2, gridConst);
+            SFun.getChildGameObject(gridCell, "grid_obj_bottom").GetComponent<GridLayoutGroup>().cellSize = new Vector2(gridConst, gridConst);
         }
     }
 

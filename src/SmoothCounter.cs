@@ -11,11 +11,11 @@ public class SmoothCounter : MonoBehaviour
     public GameObject UIText;
     public float currentNumber;
     public float setTo;
-    private float isNow;
+    private float runTarget;
     private float timeNext;
     private float forward;
     public bool stop;
-    private float isNowABS;
+    private float runGap;
     private float timeRate = 0.001f;
     // Use this for initialization
     void Start()
@@ -26,8 +26,8 @@ public class SmoothCounter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // A new setTo starts a run; isNow keeps the target of the current run.
-        if(setTo != isNow )
+        // A new setTo starts a run; runTarget keeps the target of the current run.
+        if(setTo != runTarget )
         {
             if(currentNumber< setTo)
             {
@@ -37,8 +37,8 @@ public class SmoothCounter : MonoBehaviour
             {
                 forward = -1;
             }
-            isNow = setTo;
-            isNowABS = Mathf.Abs(setTo - currentNumber);
+            runTarget = setTo;
+            runGap = Mathf.Abs(setTo - currentNumber);
             timeNext = Time.time + timeRate;
             stop = false;
         }
@@ -49,30 +49,30 @@ public class SmoothCounter : MonoBehaviour
             {
                 // 0.05 / 0.001 = 50, so each step is a fiftieth of the starting gap: a gap of 500
                 // moves 10 per step, at most one step per frame.
-                currentNumber = currentNumber - ((isNowABS / (0.05f / timeRate)));
+                currentNumber = currentNumber - ((runGap / (0.05f / timeRate)));
             }
             if (forward == 1)
             {
-                currentNumber = currentNumber + ((isNowABS / (0.05f / timeRate)));
+                currentNumber = currentNumber + ((runGap / (0.05f / timeRate)));
             }
             timeNext += timeRate;
-            UIText.GetComponent<Text>().text = "" + currentNumber.ToString("F0");
+            UIText.GetComponent<Text>().text = currentNumber.ToString("F0");
 
 
             // Overshooting ends the run and snaps the text to the exact target.
-            if (forward == 1 && currentNumber > isNow)
+            if (forward == 1 && currentNumber > runTarget)
             {
                 stop = true;
-                UIText.GetComponent<Text>().text = "" + isNow.ToString("F0");
+                UIText.GetComponent<Text>().text = runTarget.ToString("F0");
             }
-            if (forward == -1 && currentNumber <    isNow)
+            if (forward == -1 && currentNumber <    runTarget)
             {
                 stop = true;
-                UIText.GetComponent<Text>().text = "" + isNow.ToString("F0");
+                UIText.GetComponent<Text>().text = runTarget.ToString("F0");
             }
             // A target changed mid-run stops here; the next Update starts a new run from the
             // current value.
-            if (setTo != isNow)
+            if (setTo != runTarget)
             {
                 stop = true;
             }
