@@ -46,8 +46,8 @@ public class MissionController : MonoBehaviour {
         {
             // PlayerPrefs.GetInt returns 0 for a key never written, so the first call starts the
             // counter from count.
-            int new_coins = PlayerPrefs.GetInt("mission1pass") +  count;
-            PlayerPrefs.SetInt("mission1pass", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission1pass") +  count;
+            PlayerPrefs.SetInt("mission1pass", newCount);
             checkMission("mission1", PlayerPrefs.GetInt("mission1pass"));
             // The check is >=, so a counter already past the threshold completes the mission again
             // on every later call, unless the caller stops calling after completion.
@@ -58,8 +58,8 @@ public class MissionController : MonoBehaviour {
         } else 
         if (mission.Equals("mission2"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission2pass") + count;
-            PlayerPrefs.SetInt("mission2pass", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission2pass") + count;
+            PlayerPrefs.SetInt("mission2pass", newCount);
             checkMission("mission2", PlayerPrefs.GetInt("mission2pass"));
             if (PlayerPrefs.GetInt("mission2pass") >= 2000)
             {
@@ -69,8 +69,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission3"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission3pass") + count;
-            PlayerPrefs.SetInt("mission3pass", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission3pass") + count;
+            PlayerPrefs.SetInt("mission3pass", newCount);
             checkMission("mission3", PlayerPrefs.GetInt("mission3pass"));
             if (PlayerPrefs.GetInt("mission3pass") >= 10000)
             {
@@ -80,8 +80,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission4"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission4station") + count;
-            PlayerPrefs.SetInt("mission4station", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission4station") + count;
+            PlayerPrefs.SetInt("mission4station", newCount);
             checkMission("mission4", PlayerPrefs.GetInt("mission4station"));
             if (PlayerPrefs.GetInt("mission4station") >= 1)
             {
@@ -91,8 +91,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission5"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission5station") + count;
-            PlayerPrefs.SetInt("mission5station", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission5station") + count;
+            PlayerPrefs.SetInt("mission5station", newCount);
             checkMission("mission5", PlayerPrefs.GetInt("mission5station"));
             if (PlayerPrefs.GetInt("mission5station") >= 1)
             {
@@ -102,8 +102,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission6"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission6tree") + count;
-            PlayerPrefs.SetInt("mission6tree", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission6tree") + count;
+            PlayerPrefs.SetInt("mission6tree", newCount);
             checkMission("mission6", PlayerPrefs.GetInt("mission6tree"));
             if (PlayerPrefs.GetInt("mission6tree") >= 1)
             {
@@ -113,8 +113,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission7"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission7plants") + count;
-            PlayerPrefs.SetInt("mission7plants", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission7plants") + count;
+            PlayerPrefs.SetInt("mission7plants", newCount);
             checkMission("mission7", PlayerPrefs.GetInt("mission7plants"));
             if (PlayerPrefs.GetInt("mission7plants") >= 10)
             {
@@ -124,8 +124,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission8"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission8cow") + count;
-            PlayerPrefs.SetInt("mission8cow", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission8cow") + count;
+            PlayerPrefs.SetInt("mission8cow", newCount);
             checkMission("mission8", PlayerPrefs.GetInt("mission8cow"));
             if (PlayerPrefs.GetInt("mission8cow") >= 1)
             {
@@ -135,8 +135,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission9"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission9mils") + count;
-            PlayerPrefs.SetInt("mission9mils", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission9mils") + count;
+            PlayerPrefs.SetInt("mission9mils", newCount);
             checkMission("mission9", PlayerPrefs.GetInt("mission9mils"));
             if (PlayerPrefs.GetInt("mission9mils") >= 10)
             {
@@ -157,8 +157,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission11"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission11wagon") + count;
-            PlayerPrefs.SetInt("mission11wagon", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission11wagon") + count;
+            PlayerPrefs.SetInt("mission11wagon", newCount);
             checkMission("mission11", PlayerPrefs.GetInt("mission11wagon"));
             if (PlayerPrefs.GetInt("mission11wagon") >= 1)
             {
@@ -168,8 +168,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission12"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission12wagons") + count;
-            PlayerPrefs.SetInt("mission12wagons", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission12wagons") + count;
+            PlayerPrefs.SetInt("mission12wagons", newCount);
             checkMission("mission12", PlayerPrefs.GetInt("mission12wagons"));
             if (PlayerPrefs.GetInt("mission12wagons") >= 6)
             {
@@ -179,8 +179,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission13"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission13money") + count;
-            PlayerPrefs.SetInt("mission13money", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission13money") + count;
+            PlayerPrefs.SetInt("mission13money", newCount);
             checkMission("mission13", PlayerPrefs.GetInt("mission13money"));
             if (PlayerPrefs.GetInt("mission13money") >= 10000)
             {
@@ -190,8 +190,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission14"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission14money") + count;
-            PlayerPrefs.SetInt("mission14money", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission14money") + count;
+            PlayerPrefs.SetInt("mission14money", newCount);
             checkMission("mission14", PlayerPrefs.GetInt("mission14money"));
             if (PlayerPrefs.GetInt("mission14money") >= 50000)
             {
@@ -201,8 +201,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission15"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission15money") + count;
-            PlayerPrefs.SetInt("mission15money", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission15money") + count;
+            PlayerPrefs.SetInt("mission15money", newCount);
             checkMission("mission15", PlayerPrefs.GetInt("mission15money"));
             // PlayerPrefs stores a 32-bit int, so the running sum can overflow if counts keep
             // being added far beyond this threshold.
@@ -214,8 +214,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission16"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission16rail") + count;
-            PlayerPrefs.SetInt("mission16rail", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission16rail") + count;
+            PlayerPrefs.SetInt("mission16rail", newCount);
             checkMission("mission16", PlayerPrefs.GetInt("mission16rail"));
             if (PlayerPrefs.GetInt("mission16rail") >= 100)
             {
@@ -225,8 +225,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission17"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission17beep") + count;
-            PlayerPrefs.SetInt("mission17beep", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission17beep") + count;
+            PlayerPrefs.SetInt("mission17beep", newCount);
             checkMission("mission17", PlayerPrefs.GetInt("mission17beep"));
             if (PlayerPrefs.GetInt("mission17beep") >= 20)
             {
@@ -236,8 +236,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission18"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission18train") + count;
-            PlayerPrefs.SetInt("mission18train", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission18train") + count;
+            PlayerPrefs.SetInt("mission18train", newCount);
             checkMission("mission18", PlayerPrefs.GetInt("mission18train"));
             if (PlayerPrefs.GetInt("mission18train") >= 1)
             {
@@ -247,8 +247,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission19"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission19coal") + count;
-            PlayerPrefs.SetInt("mission19coal", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission19coal") + count;
+            PlayerPrefs.SetInt("mission19coal", newCount);
             checkMission("mission19", PlayerPrefs.GetInt("mission19coal"));
             if (PlayerPrefs.GetInt("mission19coal") >= 30)
             {
@@ -258,8 +258,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission20"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission20station") + count;
-            PlayerPrefs.SetInt("mission20station", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission20station") + count;
+            PlayerPrefs.SetInt("mission20station", newCount);
             checkMission("mission20", PlayerPrefs.GetInt("mission20station"));
             if (PlayerPrefs.GetInt("mission20station") >= 20)
             {
@@ -269,8 +269,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission21"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission21station") + count;
-            PlayerPrefs.SetInt("mission21station", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission21station") + count;
+            PlayerPrefs.SetInt("mission21station", newCount);
             checkMission("mission21", PlayerPrefs.GetInt("mission21station"));
             if (PlayerPrefs.GetInt("mission21station") >= 10)
             {
@@ -280,8 +280,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission22"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission22rotate") + count;
-            PlayerPrefs.SetInt("mission22rotate", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission22rotate") + count;
+            PlayerPrefs.SetInt("mission22rotate", newCount);
             checkMission("mission22", PlayerPrefs.GetInt("mission22rotate"));
             if (PlayerPrefs.GetInt("mission22rotate") >= 50)
             {
@@ -291,8 +291,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission23"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission23station") + count;
-            PlayerPrefs.SetInt("mission23station", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission23station") + count;
+            PlayerPrefs.SetInt("mission23station", newCount);
             checkMission("mission23", PlayerPrefs.GetInt("mission23station"));
             if (PlayerPrefs.GetInt("mission23station") >= 5)
             {
@@ -302,8 +302,8 @@ public class MissionController : MonoBehaviour {
         else
         if (mission.Equals("mission24"))
         {
-            int new_coins = PlayerPrefs.GetInt("mission24coal") + count;
-            PlayerPrefs.SetInt("mission24coal", new_coins);
+            int newCount = PlayerPrefs.GetInt("mission24coal") + count;
+            PlayerPrefs.SetInt("mission24coal", newCount);
             checkMission("mission24", PlayerPrefs.GetInt("mission24coal"));
             if (PlayerPrefs.GetInt("mission24coal") >= 500)
             {
@@ -464,15 +464,15 @@ public class MissionController : MonoBehaviour {
                 {
 
                     Dictionary<string, object> allTrain = MiniJSON.Json.Deserialize(PlayerPrefs.GetString("constructorTrain")) as Dictionary<string, object>;
-                    int count_wagon = 0;
+                    int countCarriage = 0;
                     for (int i = 1; i<= 6; i++){
                         string carriageName = (string)allTrain["carriage" + i];
                         if (!carriageName.Equals(string.Empty))
                         {
-                            count_wagon++;
+                            countCarriage++;
                         }
                     }
-                    if (count_wagon > 1)
+                    if (countCarriage > 1)
                     {
                         PlayerPrefs.SetInt("mission11wagon", 1);
                         startMission("mission11", 0);
