@@ -55,8 +55,8 @@ public class SaveGrid {
     public static void SaveObject(string parentGameObject, string thisGameObject, string image)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(SavedGridObjects));
-        SavedObjectProp imageOne = new SavedObjectProp();
-        SavedObject imageTwo = new SavedObject();
+        SavedObjectProp savedProp = new SavedObjectProp();
+        SavedObject savedLayout = new SavedObject();
         SavedGridObjects save = new SavedGridObjects();
 
         if (File.Exists("GridList.xml"))
@@ -66,16 +66,16 @@ public class SaveGrid {
             if(sameLayout != null)
             {
                 Debug.Log("equals");
-                imageTwo = sameLayout;
+                savedLayout = sameLayout;
             }
         }
-        imageOne.name = thisGameObject;
-        imageOne.sprite = image;
-        imageTwo.name = parentGameObject;
-        imageTwo.SavedObjectProp.Add(imageOne);
-        if (!save.SavedObject.Contains(imageTwo))
+        savedProp.name = thisGameObject;
+        savedProp.sprite = image;
+        savedLayout.name = parentGameObject;
+        savedLayout.SavedObjectProp.Add(savedProp);
+        if (!save.SavedObject.Contains(savedLayout))
         {
-            save.SavedObject.Add(imageTwo);
+            save.SavedObject.Add(savedLayout);
         }
         
 
@@ -93,9 +93,9 @@ public class SaveGrid {
     {
         XmlSerializer serializer = new XmlSerializer(typeof(SavedGridObjects));
         SavedGridObjects save = new SavedGridObjects();
-        using (FileStream Reader = new FileStream("GridList.xml", FileMode.Open, FileAccess.Read))
+        using (FileStream reader = new FileStream("GridList.xml", FileMode.Open, FileAccess.Read))
         {
-                save = serializer.Deserialize(Reader) as SavedGridObjects;
+                save = serializer.Deserialize(reader) as SavedGridObjects;
         }
         return save;
     }

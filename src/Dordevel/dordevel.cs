@@ -75,8 +75,8 @@ namespace Dordevel
         private AndroidJavaObject DordevelSDKObject;
         void InitSDK()
         {
-            AndroidJavaClass toolbox = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            DordevelSDKObject = toolbox.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            DordevelSDKObject = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         }
         /// <summary>
         /// These receivers take one string, as UnitySendMessage requires. Only "ad_closed" is
