@@ -2234,10 +2234,10 @@ public class MainController : MonoBehaviour
         if (timer <= 0)
         {
 
-            if (SFun.getChildGameObject(mainMenu, "freegold").GetComponent<Image>().color != SFun.HexToColor("FFFFFFFF"))
+            if (SFun.getChildGameObject(mainMenu, "freegold").GetComponent<Image>().color != SFun.HexToColor(GridOverlay.fullAlphaColor))
             {
 
-                SFun.getChildGameObject(mainMenu, "freegold").GetComponent<Image>().color = SFun.HexToColor("FFFFFFFF");
+                SFun.getChildGameObject(mainMenu, "freegold").GetComponent<Image>().color = SFun.HexToColor(GridOverlay.fullAlphaColor);
                 SFun.getChildGameObject(mainMenu, "freegold").GetComponent<Animator>().enabled = true;
                 SFun.getChildGameObject(mainMenu, "freegold_time").SetActive(false);
 

@@ -423,14 +423,14 @@ public class MissionController : MonoBehaviour {
                     } else  {
                         missionDone++;
                         SFun.getChildGameObject(missionMenu, "mission" + i + "_done").SetActive(true);
-                        SFun.getChildGameObject(missionMenu, "mission" + i + "_icon").GetComponent<Image>().color = SFun.HexToColor("FFFFFFFF");
+                        SFun.getChildGameObject(missionMenu, "mission" + i + "_icon").GetComponent<Image>().color = SFun.HexToColor(GridOverlay.fullAlphaColor);
                     }      
                 }
                 // Strips non-digits from e.g. "mission13" to get 13; "mission0" yields 0, meaning
                 // no active mission. A string with no digits at all would make int.Parse throw.
                 int current_mission = int.Parse(Regex.Replace(MainController.currentMission, "[^0-9]", string.Empty));
                 if (current_mission > 0) {
-                    SFun.getChildGameObject(missionMenu, "mission" + current_mission + "_icon").GetComponent<Image>().color = SFun.HexToColor("FFFFFFFF");
+                    SFun.getChildGameObject(missionMenu, "mission" + current_mission + "_icon").GetComponent<Image>().color = SFun.HexToColor(GridOverlay.fullAlphaColor);
                 }
                 // The last entry of missionNumArray is used as the mission-count caption, so it
                 // must stay the final item produced by LanguageController.
